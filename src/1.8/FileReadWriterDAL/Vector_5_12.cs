@@ -1,0 +1,408 @@
+using Model;
+using ModelInsideData;
+using StructSerializer;
+using System;
+using System.Reflection;
+using System.Configuration;
+using PRUtility;
+using System.IO;
+using IDAL;
+
+
+
+namespace FileReadWriterDAL
+{
+    /// <summary>
+    /// This is the Vector_5_12 Class which defines all the methods/attributes to convert the Vector Binary Data to the Respective Object and
+    /// Vice Versa
+    /// </summary>
+    public class Vector_5_12 : IVector_5_12
+    {
+
+
+        /// <summary>
+        /// Vector files variables which will be getting either from config file or default values from constructor
+        /// </summary>
+        private String FILE_PATH;
+        /// <summary>
+        /// Variable to Hold the WorkingDirectory path of the calling process
+        /// </summary>
+        private String WD;
+
+        private int INDEX_POSITION1;
+
+        /// <summary>
+        /// Property of the class to indicate the START INDEX to the data byte array(Strip2) where it should start reading
+        /// </summary>
+        public int INDEX_POSITION
+        {
+
+            get { return INDEX_POSITION1; }
+            set { INDEX_POSITION1 = value; }
+        }
+
+
+
+        /// <summary>
+        /// Default constructor for the Vector_5_12 Class. This method checks for the Filepath specified in the configuration file. In case the File path is not specified it takes the
+        /// coded value
+        /// </summary>
+
+        public Vector_5_12()
+        {
+            INDEX_POSITION = -1;//intialised to -1
+            try
+            {
+                FILE_PATH = (string.IsNullOrEmpty(ConfigurationManager.AppSettings["Vector12"])) ? "1312.txt" :
+                                                                        ConfigurationManager.AppSettings["Vector12"];//config file section get file path
+
+            }
+            catch
+            {
+
+                FILE_PATH = "1312.txt";
+
+            }
+
+            try
+            {
+                WD = (ConfigurationManager.AppSettings["WorkingDirectory"]);
+
+            }
+            catch
+            {
+
+
+                WD = null;
+            }
+
+
+        }
+
+
+
+
+
+
+        /// <summary>
+        /// Method to Get the VectorInfo_5_12 Object From the file specified either from the argument or from the configuration file
+        /// 1.) checks if file path specified or not. if not then get the path form the configuration file
+        /// 2.) Read the file Reads the Structure Using the StructSerializer Static Library
+        /// </summary>
+        /// <returns></returns>
+        public VectorInfo_5_12 GetVector_5_12(out String Err, String FP = null)
+        {
+
+            Err = "";
+            if (FP != null)
+            {
+
+                try
+                {
+                    GetFilePath(FP, out Err);
+
+                }
+                catch (Exception e)
+                {
+                    Err = e.Message;
+
+                    FILE_PATH = null;
+                }
+
+            }
+            else
+            {
+                FILE_PATH = Helper.GetfullPath(FILE_PATH, WD);
+            }
+
+            if (String.IsNullOrEmpty(FILE_PATH))
+            {
+                Err = "ERROR: Path to File not found...";
+                return null;
+            }
+
+            HeaderInfo H = new HeaderInfo();
+
+            GenericData Generic = new GenericData();
+            Type H_TYPE = null;
+
+            Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVector12(ref H_TYPE);
+
+
+            if ((String.IsNullOrEmpty(FILE_PATH)) || (H_TYPE == null)) return null;
+
+
+            VectorInfo_5_12 V12 = Generic.GET_OBJECT<VectorInfo_5_12>(H_TYPE, FILE_PATH, out Err);
+
+            if (V12 != null && H != null)
+            {
+
+                V12.header = H;
+                return V12;
+
+            }
+
+            return null;
+        }
+
+
+
+
+
+
+
+        /// <summary>
+        /// This Method gets the File Path from the File Path that has been Passed to the Method. This Method is Called by the Methods GetVector_5_12 and WriteToVectorInfo_5_12
+        /// </summary>
+        /// <param name="FP"></param>
+        private void GetFilePath(string FP, out String Err)
+        {
+
+
+            Err = "";
+
+            if (!String.IsNullOrEmpty(FP))
+            {
+                FileAttributes? attr = null;
+
+
+                try
+                {
+                    attr = File.GetAttributes(FP);
+
+                }
+                catch
+                {
+                    attr = null;
+                }
+
+                // If it is not a valid Directory Path then ignore and consider the Passed String as Complete Path including File Name
+                if (!(attr != null && ((attr & FileAttributes.Directory) == FileAttributes.Directory || String.IsNullOrEmpty(Path.GetFileName(FP)))))
+                {
+
+                    FILE_PATH = FP;
+                }
+                else if (attr != null && (attr & FileAttributes.Directory) == FileAttributes.Directory && (!String.IsNullOrEmpty(FILE_PATH) && !String.IsNullOrEmpty(Path.GetFileName(FILE_PATH))))
+                {
+                    // in this case the file path is of folder structure only where rest of the path comes from the configuration file
+                    FILE_PATH = Path.Combine(FP, Path.GetFileName(FILE_PATH));
+                } // if the file path sent by the caller does not consists of both folder as well as a valid file name it will read/write to a file named as Data.txt to the 
+                //directory specified
+
+                else
+                {
+
+                    FILE_PATH = Path.Combine(FP, "Data.txt");
+
+                }
+
+
+            }
+
+
+
+        }
+
+
+
+
+        /// <summary>
+        /// Method to Write VectorInfo_5_12 Object to the file specified either from the
+        /// argument or from the Configuration File. 
+        /// Steps:-
+        /// 1.) Checks if file path specified or not. if not then get the path form the configuration file
+        /// 2.)First it reads the previous VectorInfo_5_12 Object from the file
+        /// 3.) Compare with the incomming object
+        /// 4.) if new then call the generic write method with the CRC status "N" and 
+        ///     the file path, to rewrite the VectorInfo_5_12 file.
+        /// </summary>
+        /// <param name="V12"></param>
+        /// <returns></returns>
+        public bool WriteToVectorInfo_5_12(VectorInfo_5_12 V12, String FP = null)
+        {
+
+            string Err = "";
+            if (V12 == null) return false;
+
+            // check if File path is specified or get from the configuration file
+
+
+
+
+
+            try
+            {
+
+                if (FP != null)
+                {
+                    try
+                    {
+                        GetFilePath(FP, out Err);
+                    }
+                    catch
+                    {
+                        throw;
+                    }
+                }
+                else
+                {
+                    FILE_PATH = Helper.GetfullPath(FILE_PATH, WD);
+                }
+
+
+                if (String.IsNullOrEmpty(FILE_PATH))
+                {
+                    throw new ApplicationException("ERROR: Path to File not found...");
+                }
+
+
+
+
+                //to compare with the incomming object, read the file
+                VectorInfo_5_12 V = GetVector_5_12(out Err);
+                if ((V == null && Helper.IsFileNotExist(Err)) ||
+                       (V == null && String.IsNullOrWhiteSpace(Err)) || (V.CompareTo(V12) > 0))
+                {
+
+                    Type H_TYPE = null;
+                    Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVector12(ref H_TYPE);
+                    GenericData Generic = new GenericData();
+
+                    // set the H.CRC_STATUS="N" so that it forces the write method to re-calculate CRC and update file
+
+
+                    if (H_TYPE != null && !String.IsNullOrEmpty(FILE_PATH))
+                    {
+
+
+                        return Generic.WriteToGenericObject(V12, H_TYPE, FILE_PATH, "N");
+
+                    }
+
+                }
+            }
+            catch (Exception e)
+            {
+                Helper.WriteLog(e.Message);
+                return false;
+            }
+
+            return true;
+        }
+
+
+
+
+
+
+
+        /// <summary>
+        /// Method to get VectorInfo_5_12 Object from the data recieved.
+        /// The structure is read from the data and the VectorInfo_5_12 Object is constructed
+        /// and returned.
+        /// </summary>
+        /// <param name="DATA"></param>
+        /// <returns>VectorInfo_5_12 Object</returns>
+        public VectorInfo_5_12 GetObject(String DATA, bool IS_TANDEM = false)
+        {
+
+            if (String.IsNullOrWhiteSpace(DATA)) return null;
+
+
+            // read the underlying header bytes to populate the CRC,SRC verified
+            HeaderInfo H = new HeaderInfo();
+
+            GenericData Generic = new GenericData();
+            Type H_TYPE = null;
+            VectorInfo_5_12 V12 = null;
+
+            Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVector12(ref H_TYPE);
+
+            if (H_TYPE == null) return null;
+
+
+
+            try
+            {
+                V12 = Generic.GET_OBJECT_DATA<VectorInfo_5_12>(H_TYPE, DATA.ToCharArray(), IS_TANDEM);
+
+                if (V12 != null && H != null)
+                {
+
+                    V12.header = H;
+                    return V12;
+
+                }
+
+                else
+                    return null;
+            }
+            catch (Exception e)
+            {
+                Helper.WriteLog(e.Message);
+            }
+
+
+            return V12;
+
+
+        }
+
+
+
+
+
+
+        /// <summary>
+        /// Method to get the String Representation of the VectorInfo_5_12 Object
+        /// Calls the generic GetFromoGenericObject Method passing the Type of the
+        /// layout which will convert the Object into string and returns 
+        /// it back to the caller
+        /// </summary>
+        /// <param name="D"></param>
+        /// <returns></returns>
+        public String GetDataFromObject(VectorInfo_5_12 d)
+        {
+
+            try
+            {
+                Type H_TYPE = null;
+
+
+
+                Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVector12(ref H_TYPE);
+
+                GenericData Generic = new GenericData();
+
+                if (H_TYPE != null)
+                {
+
+                    return Generic.GetFromoGenericObject<VectorInfo_5_12>(d, H_TYPE, "N");
+
+
+                }
+
+                else
+                    return null;
+            }
+            catch (Exception e)
+            {
+
+                Helper.WriteLog(e.Message);
+
+                return null;
+            }
+
+
+        }
+
+
+
+
+
+
+
+
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace FileReadWriterDAL
+{
+    interface IPosition
+    {
+        int current_position { get; set; }
+    }
+}

@@ -1,0 +1,230 @@
+using System;
+using System.IO;
+using System.Configuration;
+using System.Reflection;
+using PRUtility;
+using IDAL;
+using Model;
+
+namespace FileReadWriterDAL
+{
+    public class Vector_5_91 : IVector_5_91
+    {
+        #region Field
+        private string FILE_PATH;
+        private string WD;
+        int indexPosition;
+        #endregion
+
+        #region Constructor
+        public Vector_5_91()
+        {
+            this.INDEX_POSITION = -1;
+            try
+            {
+                this.FILE_PATH = string.IsNullOrEmpty(ConfigurationManager.AppSettings["Vector91"]) ? "1391.txt" : ConfigurationManager.AppSettings["Vector91"];
+            }
+            catch
+            {
+                this.FILE_PATH = "1391.txt";
+            }
+            try
+            {
+                this.WD = ConfigurationManager.AppSettings["WorkingDirectory"];
+            }
+            catch
+            {
+                this.WD = null;
+            }
+        }
+        #endregion
+
+        #region Public Methods
+        public VectorInfo_5_91 GetVector_5_91(out string Err, string FP = null)
+        {
+            Err = "";
+            if (FP != null)
+            {
+                try
+                {
+                    GetFilePath(FP, out Err);
+
+                }
+                catch (Exception e)
+                {
+                    Err = e.Message;
+                    this.FILE_PATH = null;
+                }
+            }
+            else
+            {
+                FILE_PATH = Helper.GetfullPath(FILE_PATH, WD);
+            }
+
+            if (string.IsNullOrEmpty(this.FILE_PATH))
+            {
+                Err = "ERROR: Path to File not found...";
+                return null;
+            }
+            HeaderInfo H = new HeaderInfo();
+            GenericData GD = new GenericData();
+            Type T = null;
+            Assembly A = DALFactory.DataAccess.GetAssemblyTypeVector91(ref T);
+            if (string.IsNullOrEmpty(this.FILE_PATH) || T == null) return null;
+            VectorInfo_5_91 R = GD.GET_OBJECT<VectorInfo_5_91>(T, this.FILE_PATH, out Err);
+
+            if (R != null && H != null)
+            {
+                R.header = H;
+
+                return R;
+
+            }
+            else return null;
+        }
+        private void GetFilePath(string FP, out string Err)
+        {
+            Err = "";
+            if (!string.IsNullOrEmpty(FP))
+            {
+                FileAttributes? fa;
+                try
+                {
+                    fa = File.GetAttributes(FP);
+                }
+                catch
+                {
+                    fa = null;
+                }
+
+                if (!(fa != null && (((fa & FileAttributes.Directory) == FileAttributes.Directory) || string.IsNullOrEmpty(Path.GetFileName(FP)))))
+                {
+                    this.FILE_PATH = FP;
+                }
+                else
+                {
+
+                    if ((fa & FileAttributes.Directory) == FileAttributes.Directory && fa != null && !string.IsNullOrEmpty(FILE_PATH) && !string.IsNullOrEmpty(Path.GetFileName(this.FILE_PATH)))
+                    {
+                        this.FILE_PATH = Path.Combine(FP, Path.GetFileName(this.FILE_PATH));
+                    }
+                    else
+                    {
+                        this.FILE_PATH = Path.Combine(FP, "Data.txt");
+                    }
+                }
+
+
+            }
+        }
+
+        public bool WriteToVectorInfo_5_91(VectorInfo_5_91 V91, string FP = null)
+        {
+            string Msg = "";
+            try
+            {
+                if (FP != null)
+                {
+                    try
+                    {
+                        GetFilePath(FP, out Msg);
+                    }
+                    catch
+                    {
+                        throw;
+                    }
+                }
+                else
+                {
+                    this.FILE_PATH = Helper.GetfullPath(FILE_PATH, WD);
+                }
+
+                if (string.IsNullOrEmpty(this.FILE_PATH))
+                {
+                    throw new ApplicationException("ERROR: Path to File not found...");
+                }
+                VectorInfo_5_91 prev_V91 = this.GetVector_5_91(out Msg);
+                if ((prev_V91 == null && Helper.IsFileNotExist(Msg)) || (prev_V91 == null && string.IsNullOrWhiteSpace(Msg)) || (prev_V91.CompareTo(V91) > 0))
+                {
+
+                    System.Type T = null;
+                    Assembly A = DALFactory.DataAccess.GetAssemblyTypeVector91(ref T);
+
+                    GenericData GD = new GenericData();
+                    if (T != null && !string.IsNullOrEmpty(FILE_PATH))
+                    {
+                        return GD.WriteToGenericObject(V91, T, FILE_PATH, "N");
+                    }
+                }
+
+            }
+            catch (Exception e)
+            {
+                Helper.WriteLog(e.Message);
+                return false;
+            }
+            return true;
+        }
+        public VectorInfo_5_91 GetObject(string DATA, bool IS_TANDEM = false)
+        {
+            if (string.IsNullOrWhiteSpace(DATA)) return null;
+            HeaderInfo H = new HeaderInfo();
+            GenericData GD = new GenericData();
+            Type T = null;
+            VectorInfo_5_91 R = null;
+            Assembly A = DALFactory.DataAccess.GetAssemblyTypeVector91(ref T);
+            if (T == null) return null;
+            try
+            {
+                R = GD.GET_OBJECT_DATA<VectorInfo_5_91>(T, DATA.ToCharArray(), IS_TANDEM);
+                if (R != null && H != null)
+                {
+                    R.header = H;
+
+                    return R;
+
+                }
+                else return null;
+            }
+            catch (Exception e)
+            {
+                Helper.WriteLog(e.Message);
+                return R;
+            }
+        }
+
+        public string GetDataFromObject(VectorInfo_5_91 d)
+        {
+            try
+            {
+                Type T = null;
+                Assembly A = DALFactory.DataAccess.GetAssemblyTypeVector91(ref T);
+
+                GenericData GD = new GenericData();
+                if (T != null)
+                {
+                    return GD.GetFromoGenericObject(d, T, "N");
+                }
+                return null;
+            }
+            catch (Exception e)
+            {
+                Helper.WriteLog(e.Message);
+                return null;
+            }
+        }
+        #endregion
+        public int INDEX_POSITION
+        {
+            get
+            {
+                return this.indexPosition;
+            }
+            set
+            {
+                this.indexPosition = value;
+            }
+        }
+
+    }
+}

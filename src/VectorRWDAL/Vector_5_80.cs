@@ -1,0 +1,217 @@
+using System;
+using System.IO;
+using Model;
+using IDAL;
+using System.Configuration;
+using PRUtility;
+using DALFactory;
+using System.Reflection;
+
+namespace FileReadWriterDAL
+{
+    public class Vector_5_80 : IVector_5_80
+    {
+        private string FILE_PATH = string.Empty;
+        private string WD = string.Empty;
+        public int INDEX_POSITION { get; set; }
+        public Vector_5_80()
+        {
+            INDEX_POSITION = -1;
+
+            try
+            {
+                FILE_PATH = string.IsNullOrEmpty(ConfigurationManager.AppSettings["Vector80"]) ? "1380.txt" : ConfigurationManager.AppSettings["Vector80"];
+            }
+            catch
+            {
+                FILE_PATH = "1380.txt";
+            }
+            try
+            {
+                WD = ConfigurationManager.AppSettings["WorkingDirectory"];
+            }
+            catch
+            {
+                WD = null;
+            }
+        }
+
+        public VectorInfo_5_80 GetVector_5_80(out string Err, string FP = null)
+        {
+            Err = "";
+            if (FP != null)
+            {
+                try
+                {
+                    GetFilePath(FP, out Err);
+                }
+                catch (Exception ex)
+                {
+                    Err = ex.Message;
+                    FILE_PATH = null;
+                }
+            }
+            else
+            {
+                FILE_PATH = Helper.GetfullPath(FILE_PATH, WD);
+            }
+
+            if (string.IsNullOrEmpty(FILE_PATH))
+            {
+                Err = "ERROR: Path to File not found...";
+                return null;
+            }
+
+            HeaderInfo head = new HeaderInfo();
+            GenericData gd = new GenericData();
+            Type type = null;
+            Assembly assembly = DataAccess.GetAssemblyTypeVector80(ref type);
+            if (string.IsNullOrEmpty(FILE_PATH) || type == null)
+                return null;
+
+            // this can return null
+            VectorInfo_5_80 v80 = gd.GET_OBJECT<VectorInfo_5_80>(type, FILE_PATH, out Err);
+            if (v80 != null && head != null)
+            {
+                v80.header = head;
+                return v80;
+            }
+
+            return null;
+        }
+
+        private void GetFilePath(string FP, out string Err)
+        {
+            Err = "";
+            if (!string.IsNullOrEmpty(FP))
+            {
+                FileAttributes? fileAttributes = null;
+
+                try
+                {
+                    fileAttributes = File.GetAttributes(FP);
+                }
+                catch
+                {
+                    fileAttributes = null;
+                }
+
+                if (fileAttributes == null || (fileAttributes & FileAttributes.Directory) != FileAttributes.Directory && !string.IsNullOrEmpty(Path.GetFileName(FP)))
+                {
+                    FILE_PATH = FP;
+                }
+                else
+                {
+                    if ((fileAttributes & FileAttributes.Directory) == FileAttributes.Directory && !string.IsNullOrEmpty(FILE_PATH) && !string.IsNullOrEmpty(Path.GetFileName(FILE_PATH)))
+                    {
+                        FILE_PATH = Path.Combine(FP, Path.GetFileName(FILE_PATH));
+                    }
+                    else
+                    {
+                        FILE_PATH = Path.Combine(FP, "Data.txt");
+                    }
+                }
+            }
+        }
+
+        public bool WriteToVectorInfo_5_80(VectorInfo_5_80 V80, string FP = null)
+        {
+            string Err = "";
+            try
+            {
+                if (FP != null)
+                {
+                    try
+                    {
+                        GetFilePath(FP, out Err);
+                    }
+                    catch
+                    {
+                        throw;
+                    }
+                }
+                else
+                {
+                    FILE_PATH = Helper.GetfullPath(FILE_PATH, WD);
+                }
+
+                if (string.IsNullOrEmpty(FILE_PATH))
+                {
+                    throw (new ApplicationException("ERROR: Path to File not found..."));
+                }
+
+                VectorInfo_5_80 db = GetVector_5_80(out Err);
+
+                if (db == null && Helper.IsFileNotExist(Err) || db == null && string.IsNullOrWhiteSpace(Err) || db.CompareTo(V80) > 0)
+                {
+                    Type type = null;
+                    Assembly assembly = DataAccess.GetAssemblyTypeVector80(ref type);
+                    GenericData gdVector = new GenericData();
+                    if (type != null && !string.IsNullOrEmpty(FILE_PATH))
+                    {
+                        return gdVector.WriteToGenericObject<VectorInfo_5_80>(V80, type, FILE_PATH, "N");
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Helper.WriteLog(ex.Message);
+                return false;
+            }
+            return true;
+        }
+
+        // Attach header here
+        public VectorInfo_5_80 GetObject(string DATA, bool IS_TANDEM = false)
+        {
+            if (string.IsNullOrWhiteSpace(DATA))
+                return null;
+
+            HeaderInfo head = new HeaderInfo();
+            GenericData gd = new GenericData();
+            Type type = null;
+            VectorInfo_5_80 v80 = null;
+            Assembly assembly = DataAccess.GetAssemblyTypeVector80(ref type);
+
+            if (type == null)
+                return null;
+            try
+            {
+                v80 = gd.GET_OBJECT_DATA<VectorInfo_5_80>(type, DATA.ToCharArray(), IS_TANDEM);
+
+                if (v80 != null && head != null)
+                {
+                    v80.header = head;
+                    return v80;
+                }
+                return null;
+            }
+            catch (Exception ex)
+            {
+                Helper.WriteLog(ex.Message);
+            }
+            return v80;
+        }
+
+        public string GetDataFromObject(VectorInfo_5_80 d)
+        {
+            try
+            {
+                Type type = null;
+                Assembly assembly = DataAccess.GetAssemblyTypeVector80(ref type);
+                GenericData gdVector = new GenericData();
+                if (type != null)
+                {
+                    return gdVector.GetFromoGenericObject<VectorInfo_5_80>(d, type, "N");
+                }
+                return null;
+            }
+            catch (Exception ex)
+            {
+                Helper.WriteLog(ex.Message);
+                return null;
+            }
+        }
+
+    }
+}
