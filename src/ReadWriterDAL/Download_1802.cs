@@ -13,7 +13,7 @@ namespace FileReadWriterDAL
     /// Trình tự: 
     /// 1. GetDownload_1802
     /// </summary>
-    class Download_1802 : IDownload_1802
+    public class Download_1802 : IDownload_1802
     {
         /// <summary>
         /// lưu trữ đường dẫn đến FILE DATA

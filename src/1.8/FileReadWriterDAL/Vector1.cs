@@ -367,7 +367,7 @@ namespace FileReadWriterDAL
 
                                 Header H1 = new Header();
 
-                                H1.GetWriteHeaderData(V1.header, REF_STRING: ref SB);
+                                H1.GetWriteHeaderData(V1.header, ref SB);
 
                             }
                             else

@@ -357,7 +357,7 @@ namespace FileReadWriterDAL
                             foreach (DynamicMishudarMasofInfo val in H)
                                 ReturnRes = val.BlackListGen.ToString();
                             return ReturnRes;
-                        case "Expiration":
+                        case "USD_rate":
                             foreach (DynamicMishudarMasofInfo val in H)
                                 ReturnRes = val.USD_rate.ToString();
                             return ReturnRes;

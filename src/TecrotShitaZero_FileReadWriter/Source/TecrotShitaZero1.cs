@@ -105,7 +105,7 @@ namespace FileReadWriterDAL
                     if (attr == null) continue;
                     if (FT == typeof(string) || FT.IsPrimitive)
                     {
-                        S_B.Append(Helper.GetFormatData(NEXT_FIELD.GetValue(T_ZERO).ToString(), attr.Size, leftPaddingAsZero: true, forTecrotShitaZero: true));
+                        S_B.Append(Helper.GetFormatData(NEXT_FIELD.GetValue(T_ZERO).ToString(), attr.Size, true, true));
                     }
                     else if (FT.IsArray)
                     {
@@ -127,7 +127,7 @@ namespace FileReadWriterDAL
                                             StructElementAttribute sattr = sat as StructElementAttribute;
                                             if (sattr == null) continue;
                                             S_B.Append(Helper.GetFormatData(sfi.GetValue(T_ZERO.local_floors[i]).ToString(), sattr.Size,
-                                                        leftPaddingAsZero: true, forTecrotShitaZero: true));
+                                                        true, true));
 
                                         }
                                     }
