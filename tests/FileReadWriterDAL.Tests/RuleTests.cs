@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using Model;
+using Xunit;
+
+namespace FileReadWriterDAL.Tests
+{
+    public class RuleTests : TestFolder
+    {
+        private static VectorInfo_5_15 NewRecord()
+        {
+            return new VectorInfo_5_15 { effective_date = new DateTime(2026, 1, 15), version = 7, description = "TABLES" };
+        }
+
+        [Fact]
+        public void Write_CreatesMissingFile_KeepsUnchanged_RewritesChanged()
+        {
+            var DAL = new Vector_5_15();
+            string FILE = Path.Combine(FP, "1315.txt");
+            Assert.False(File.Exists(FILE));
+            Assert.True(DAL.WriteToVectorInfo_5_15(NewRecord(), FP));
+            Assert.True(File.Exists(FILE));
+
+            var OLD_TIME = new DateTime(2000, 1, 1);
+            File.SetLastWriteTime(FILE, OLD_TIME);
+            Assert.True(DAL.WriteToVectorInfo_5_15(NewRecord(), FP));
+            Assert.Equal(OLD_TIME, File.GetLastWriteTime(FILE));
+
+            var CHANGED = NewRecord();
+            CHANGED.version = 8;
+            Assert.True(DAL.WriteToVectorInfo_5_15(CHANGED, FP));
+            Assert.NotEqual(OLD_TIME, File.GetLastWriteTime(FILE));
+            Assert.Equal(8, DAL.GetVector_5_15(out _, FP).version);
+        }
+
+        [Fact]
+        public void LongerLineThanLayout_AndEmptyData_GiveNull()
+        {
+            var DAL = new Vector_5_15();
+            string DATA = DAL.GetDataFromObject(NewRecord());
+            Assert.NotNull(DAL.GetObject(DATA));
+            Assert.Null(DAL.GetObject(DATA + "9"));
+            Assert.Null(DAL.GetObject(""));
+            Assert.Null(DAL.GetObject("   "));
+
+            File.WriteAllText(Path.Combine(FP, "1315.txt"), DATA + "9");
+            Assert.Null(DAL.GetVector_5_15(out string Err, FP));
+            Assert.Contains("more then structure length", Err);
+        }
+
+        [Fact]
+        public void MissingFile_GivesNullAndNotFoundError()
+        {
+            Assert.Null(new Vector_5_15().GetVector_5_15(out string Err, FP));
+            Assert.Equal("*ERROR: File " + Path.Combine(FP, "1315.txt") + " not found...*", Err);
+        }
+
+        [Fact]
+        public void TandemText_ComesBackInHebrew()
+        {
+            var DAL = new Vector_5_31();
+            string DATA = DAL.GetDataFromObject(new VectorInfo_5_31 { merchant_name = "`abc 12", merchant_city = "zyx" });
+            var TANDEM = DAL.GetObject(DATA, true);
+            Assert.Equal("אבגד 12", TANDEM.merchant_name);
+            Assert.Equal("תשר", TANDEM.merchant_city);
+            Assert.Equal("`abc 12", DAL.GetObject(DATA).merchant_name);
+        }
+
+        [Fact]
+        public void FolderAsFP_UsesTheClassFileName_AndFileAsFP_IsUsedAsItIs()
+        {
+            Assert.True(new Vector_5_81().WriteToVectorInfo_5_81(new VectorInfo_5_81 { aid = "A0000000031010", aid_priority = 1 }, FP));
+            Assert.True(File.Exists(Path.Combine(FP, "1381.txt")));
+
+            string OWN_FILE = Path.Combine(FP, "my_vector.txt");
+            Assert.True(new Vector_5_81().WriteToVectorInfo_5_81(new VectorInfo_5_81 { aid = "A0000000041010", aid_priority = 2 }, OWN_FILE));
+            Assert.Equal(2, new Vector_5_81().GetVector_5_81(out _, OWN_FILE).aid_priority);
+        }
+    }
+}
