@@ -49,6 +49,30 @@ namespace FileReadWriterDAL.Tests
         }
 
         [Fact]
+        public void ShortLine_GivesDefaultsPastItsEnd_AndTextInANumberGivesNull()
+        {
+            var DAL = new Vector_5_15();
+            var SHORT = DAL.GetObject("261201  0042");
+            Assert.Equal(new DateTime(2026, 12, 1), SHORT.effective_date);
+            Assert.Equal(42, SHORT.version);
+            Assert.Equal("", SHORT.description);
+            Assert.Null(DAL.GetObject("261201  00A2"));
+        }
+
+        [Fact]
+        public void Write_ChangeInANestedArray_RewritesFile_AndAMissingFolderGivesFalse()
+        {
+            var DAL = new MesparMoadonCal();
+            var M = new MesparMoadonCalInfo_3_6_4 { No_brands = 1, brand_clubs = new[] { new BrandClubs { brand_code = 2, no_entries = 2, club_numbers = new[] { "10001", "10002" } } } };
+            Assert.True(DAL.WriteToMesparMoadonCal(M, FP));
+            M.brand_clubs[0].club_numbers[1] = "10003";
+            Assert.True(DAL.WriteToMesparMoadonCal(M, FP));
+            Assert.Equal("10003", DAL.GetMesparMoadonCal(out _, FP).brand_clubs[0].club_numbers[1]);
+
+            Assert.False(new Vector_5_15().WriteToVectorInfo_5_15(NewRecord(), Path.Combine(FP, "missing", "1315.txt")));
+        }
+
+        [Fact]
         public void MissingFile_GivesNullAndNotFoundError()
         {
             Assert.Null(new Vector_5_15().GetVector_5_15(out string Err, FP));

@@ -57,6 +57,9 @@ namespace FileReadWriterDAL.Tests
             Assert.True(DAL.WriteChangesToJENRInfo(J, out Err, FP));
             Assert.Equivalent(J, new JENR().GetJENRInfo(out _, FP), true);
             Assert.Equivalent(J, DAL.GetObject(DAL.GetDataFromObject(J)), true);
+
+            File.WriteAllText(Path.Combine(FP, "Jenr.txt"), "broken line that is longer than the layout");
+            Assert.Equivalent(new JENRInfo(), new JENR().GetJENRInfo(out _, FP), true);
         }
 
         [Fact]
@@ -70,6 +73,9 @@ namespace FileReadWriterDAL.Tests
             Assert.True(DAL.WriteChangesToDataInfo(D, out Err, FP));
             Assert.Equivalent(D, new Data().GetDataInfo(out _, FP), true);
             Assert.Equivalent(D, DAL.GetObject(DAL.GetDataFromObject(D)), true);
+
+            File.WriteAllText(Path.Combine(FP, "Data.txt"), "broken line that is longer than the layout");
+            Assert.Equivalent(new DataInfo(), new Data().GetDataInfo(out _, FP), true);
         }
 
         [Fact]
@@ -84,6 +90,7 @@ namespace FileReadWriterDAL.Tests
             File.WriteAllText(FILE, "\n" + SB + "\n");
             Assert.Equivalent(H, new Header().GetHeader(FILE, out string Err), true);
             Assert.Equivalent(H, new Header().GetHeaderFromData(SB.ToString()), true);
+            Assert.Equivalent(H, new Header().GetHeader1(FILE), true);
             Assert.Null(new Header().GetHeaderFromData(""));
         }
 
@@ -110,6 +117,7 @@ namespace FileReadWriterDAL.Tests
             Assert.Equal("20261130000120", DATA);
             Assert.Equivalent(V, CONVERTER.GetGenericObject(DATA), true);
             Assert.Null(CONVERTER.GetGenericObject(DATA + "1"));
+            Assert.Null(new GenericConverterData<StringBuilder>().GetDataFromGenericObject(new StringBuilder("not a record")));
         }
     }
 }
