@@ -87,7 +87,7 @@ namespace Model
         [StructElement(Position = 2, Size = 2)]
         public int no_entries;
         [StructElement(Position = 4, Size = 5)]
-        public string[] club_numbers;
+        public string[] club_numbers = new string[0];
     }
 
     /// <summary>

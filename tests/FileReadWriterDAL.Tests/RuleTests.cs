@@ -69,6 +69,14 @@ namespace FileReadWriterDAL.Tests
             Assert.True(DAL.WriteToMesparMoadonCal(M, FP));
             Assert.Equal("10003", DAL.GetMesparMoadonCal(out _, FP).brand_clubs[0].club_numbers[1]);
 
+            //a brand with no clubs, read from the file and written back after a change
+            string FILE = Path.Combine(FP, "1103.txt");
+            File.WriteAllText(FILE, "020100030111111");
+            var READ = DAL.GetMesparMoadonCal(out _, FP);
+            READ.brand_clubs[1].club_numbers[0] = "22222";
+            Assert.True(DAL.WriteToMesparMoadonCal(READ, FP));
+            Assert.Equal("020100030122222", File.ReadAllText(FILE).Trim());
+
             Assert.False(new Vector_5_15().WriteToVectorInfo_5_15(NewRecord(), Path.Combine(FP, "missing", "1315.txt")));
         }
 
