@@ -230,6 +230,7 @@ namespace FileReadWriterDAL
                     {
                        return gser.WriteToGenericObject<ModelInsideData.JENRInfo>(JNI, _type, FILE_PATH,"N");
                     }
+                    return false;
 
                 }
 

@@ -179,7 +179,7 @@ namespace FileReadWriterDAL
 
                 VectorInfo_5_6 tmp = GetVector_5_6(out Err);
 
-                if ((tmp == null && Helper.IsFileNotExist(Err)) || (tmp == null && string.IsNullOrWhiteSpace(Err)) || tmp.CompareTo(V6) > 0)
+                if ((tmp == null && Helper.IsFileNotExist(Err)) || (tmp == null && string.IsNullOrWhiteSpace(Err)) || tmp == null || tmp.CompareTo(V6) > 0)
                 {
                     Type T = null;
                     System.Reflection.Assembly ASS = DataAccess.GetAssemblyTypeVector6(ref T);
@@ -189,6 +189,7 @@ namespace FileReadWriterDAL
                     {
                         return genericData.WriteToGenericObject<VectorInfo_5_6>(V6, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
 
             }
@@ -267,7 +268,7 @@ namespace FileReadWriterDAL
                 string Err = "";
                 VectorInfo_5_6 check = GetVector_5_6(out Err);
 
-                if (check.CompareTo(V6) > 0)
+                if (check == null || check.CompareTo(V6) > 0)
                 {
                     Type T = null;
                     System.Reflection.Assembly ASS = DataAccess.GetAssemblyTypeVector6(ref T);
@@ -276,6 +277,7 @@ namespace FileReadWriterDAL
                     {
                         return genericData.WriteToGenericObject<VectorInfo_5_6>(V6, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
 
             }
@@ -298,7 +300,7 @@ namespace FileReadWriterDAL
                 string Err = "";
                 VectorInfo_5_6 check = GetVector_5_6(out Err);
 
-                if (check.CompareTo(V6) > 0)
+                if (check == null || check.CompareTo(V6) > 0)
                 {
                     Type T = null;
                     System.Reflection.Assembly ASS = DataAccess.GetAssemblyTypeVector6(ref T);
@@ -323,11 +325,12 @@ namespace FileReadWriterDAL
                         }
                         if (S_B != null && S_B.Length > 0)
                         {
-                            Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), 1255);
+                            return Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), 1255);
                         }
 
 
                     }
+                    return false;
                 }
 
             }
@@ -387,7 +390,7 @@ namespace FileReadWriterDAL
                         {
                             if (H_TYPE.GetElementType().IsPrimitive || H_TYPE.GetElementType() == typeof(string))
                             {
-                                S_B.Append(PRUtility.Helper.GetFormatData(NEXT_FIELD.GetValue(V).ToString(), sserAttribute.Size, true, true));
+                                WriteArrData((object[])NEXT_FIELD.GetValue(V), H_TYPE, sserAttribute, ref S_B);
 
 
                             }

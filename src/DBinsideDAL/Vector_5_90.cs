@@ -226,7 +226,7 @@ namespace FileReadWriterDAL
 
                 VectorInfo_5_90 tmp = GetVector_5_90(out Err);
 
-                if ((tmp == null && Helper.IsFileNotExist(Err)) || (tmp == null && String.IsNullOrWhiteSpace(Err)) || tmp.CompareTo(V90) > 0)
+                if ((tmp == null && Helper.IsFileNotExist(Err)) || (tmp == null && String.IsNullOrWhiteSpace(Err)) || tmp == null || tmp.CompareTo(V90) > 0)
                 {
                     Type T = null;
                 System.Reflection.Assembly ASS = DataAccess.GetAssemblyTypeVector90(ref T);
@@ -237,6 +237,7 @@ namespace FileReadWriterDAL
                         V90 = GetRedefinesFields(V90);
                         return genericData.WriteToGenericObject<VectorInfo_5_90>(V90, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
 
             }

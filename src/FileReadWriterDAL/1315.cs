@@ -126,7 +126,7 @@ namespace FileReadWriterDAL
 
                 if((V15_READ==null && PRUtility.Helper.IsFileNotExist(Err)) 
                     || (V15_READ == null && string.IsNullOrWhiteSpace(Err))
-                    || V15_READ.CompareTo(V15) > 0)
+                    || V15_READ == null || V15_READ.CompareTo(V15) > 0)
                 {
                     Type T = null;
                     var c = DALFactory.DataAccess.GetAssemblyTypeVector15(ref T);
@@ -136,6 +136,7 @@ namespace FileReadWriterDAL
                     {
                         return G.WriteToGenericObject<Model.VectorInfo_5_15>(V15, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception ex)

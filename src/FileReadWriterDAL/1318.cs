@@ -141,7 +141,7 @@ namespace FileReadWriterDAL
 
                 if ((V18_READ == null && PRUtility.Helper.IsFileNotExist(Err))
                     || (V18_READ == null && string.IsNullOrWhiteSpace(Err))
-                    ||  V18_READ.CompareTo(V18) > 0)
+                    ||  V18_READ == null || V18_READ.CompareTo(V18) > 0)
                 {
                     Type T = null;
                     var c = DALFactory.DataAccess.GetAssemblyTypeVector18(ref T);
@@ -151,6 +151,7 @@ namespace FileReadWriterDAL
                     {
                         return G.WriteToGenericObject<Model.VectorInfo_5_18>(V18, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception ex)

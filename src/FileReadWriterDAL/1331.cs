@@ -142,7 +142,7 @@ namespace FileReadWriterDAL
 
                 if ((V31_READ==null && PRUtility.Helper.IsFileNotExist(Err))
                     || (V31_READ == null && string.IsNullOrWhiteSpace(Err))
-                    ||  V31_READ.CompareTo(V31) > 0)
+                    ||  V31_READ == null || V31_READ.CompareTo(V31) > 0)
                 {
                     Type T = null;
                     var c = DALFactory.DataAccess.GetAssemblyTypeVector31(ref T);
@@ -152,6 +152,7 @@ namespace FileReadWriterDAL
                     {
                         return G.WriteToGenericObject<Model.VectorInfo_5_31>(V31, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception ex)

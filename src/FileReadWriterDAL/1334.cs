@@ -143,7 +143,7 @@ namespace FileReadWriterDAL
 
                 if ((V34_READ == null && PRUtility.Helper.IsFileNotExist(Err))
                     || (V34_READ == null && string.IsNullOrWhiteSpace(Err))
-                    || V34_READ.CompareTo(V34) > 0)
+                    || V34_READ == null || V34_READ.CompareTo(V34) > 0)
                 {
                     Type T = null;
                     var c = DALFactory.DataAccess.GetAssemblyTypeVector34(ref T);
@@ -153,6 +153,7 @@ namespace FileReadWriterDAL
                     {
                         return G.WriteToGenericObject<Model.VectorInfo_5_34>(V34, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception ex)

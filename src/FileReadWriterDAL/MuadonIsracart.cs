@@ -148,7 +148,7 @@ namespace FileReadWriterDAL
                 MuadonIsracartInfo_3_6_1 m_header = GetMuadonIsracart(out Err);
 
                 // if not empty file or header CompareTo data incoming
-                if ((m_header == null && Helper.IsFileNotExist(Err)) || (m_header == null && String.IsNullOrWhiteSpace(Err)) || (m_header.CompareTo(m_isracart) > 0))
+                if ((m_header == null && Helper.IsFileNotExist(Err)) || (m_header == null && String.IsNullOrWhiteSpace(Err)) || (m_header == null || m_header.CompareTo(m_isracart) > 0))
                 {
                     Type H_TYPE = null;
                     // initilaize the Type data
@@ -161,6 +161,7 @@ namespace FileReadWriterDAL
                     {
                         return g.WriteToGenericObject(m_isracart, H_TYPE, FILE_PATH, "N");
                     }
+                    return false;
                 }
 
             }
@@ -256,7 +257,7 @@ namespace FileReadWriterDAL
             {
                 MuadonIsracartInfo_3_6_1 m_header = GetMuadonIsracart(out Err);
 
-                if (m_header.CompareTo(m_isracart) > 0)
+                if (m_header == null || m_header.CompareTo(m_isracart) > 0)
                 {
                     if (String.IsNullOrEmpty(FILE_PATH))
                         return false;
@@ -281,9 +282,10 @@ namespace FileReadWriterDAL
                         }
                         if (sbWrite != null && sbWrite.Length > 0)
                         {
-                            Helper.WriteDataToFiles(FILE_PATH, sbWrite.ToString(), 1255);
+                            return Helper.WriteDataToFiles(FILE_PATH, sbWrite.ToString(), 1255);
                         }
                     }
+                    return false;
                 }
             }
             catch (Exception ex)

@@ -152,7 +152,7 @@ namespace FileReadWriterDAL
                 ParammClalimInfo m_header = GetParammClalim(out Err, null);
 
                 // if not empty file or header CompareTo data incoming
-                if ((m_header == null && Helper.IsFileNotExist(Err)) || (m_header == null && String.IsNullOrWhiteSpace(Err)) || (m_header.CompareTo(param) > 0))
+                if ((m_header == null && Helper.IsFileNotExist(Err)) || (m_header == null && String.IsNullOrWhiteSpace(Err)) || (m_header == null || m_header.CompareTo(param) > 0))
                 {
                     Type H_TYPE = null;
                     // initilaize the Type data
@@ -165,6 +165,7 @@ namespace FileReadWriterDAL
                     {
                         return g.WriteToGenericObject(param, H_TYPE, FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception ex)
@@ -264,7 +265,7 @@ namespace FileReadWriterDAL
 
             try
             {
-                if (GetParammClalim(out Err, null).CompareTo(param) > 0)
+                if ((GetParammClalim(out Err, null)?.CompareTo(param) ?? 1) > 0)
                 {
                     if (String.IsNullOrEmpty(FILE_PATH))
                         return false;
@@ -291,8 +292,7 @@ namespace FileReadWriterDAL
                         }
                         if (sbWrite != null && sbWrite.Length > 0)
                         {
-                            Helper.WriteDataToFiles(FILE_PATH, sbWrite.ToString(), 1255);
-                            return true;
+                            return Helper.WriteDataToFiles(FILE_PATH, sbWrite.ToString(), 1255);
                         }
                     }
                 }

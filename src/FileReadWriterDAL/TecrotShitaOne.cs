@@ -124,13 +124,14 @@ namespace FileReadWriterDAL
                     throw new ApplicationException("ERROR: Path to File not found...");
                 }
                 var EXT = GetTecrotShitaOne(out Err);
-                if (EXT == null && Helper.IsFileNotExist(Err) || EXT == null && string.IsNullOrWhiteSpace(Err) ||EXT.CompareTo(T_ONE) > 0 )
+                if (EXT == null && Helper.IsFileNotExist(Err) || EXT == null && string.IsNullOrWhiteSpace(Err) ||EXT == null || EXT.CompareTo(T_ONE) > 0 )
                 {
                     Type H_TYPE = null;
                     var ASSEMBLY = DALFactory.DataAccess.GetAssemblyTypeTecrotShitaOne(ref H_TYPE);
                     GenericData _GenData = new GenericData();
                     if (H_TYPE != null && !string.IsNullOrEmpty(FILE_PATH))
                         return _GenData.WriteToGenericObject(T_ONE, H_TYPE, FILE_PATH, "N");
+                    return false;
                 }
             }
             catch (Exception ex)
@@ -214,7 +215,7 @@ namespace FileReadWriterDAL
             try
             {
                 var EXT = GetTecrotShitaOne(out Err);
-                if (EXT.CompareTo(T_ONE) > 0)
+                if (EXT == null || EXT.CompareTo(T_ONE) > 0)
                 {
                     if (string.IsNullOrEmpty(FILE_PATH))
                         return false;
@@ -237,9 +238,10 @@ namespace FileReadWriterDAL
                         }
                         if (S_B != null && S_B.Length > 0)
                         {
-                            Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), 1255);
+                            return Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), 1255);
                         }
                     }
+                    return false;
                 }
             }
             catch (Exception ex)

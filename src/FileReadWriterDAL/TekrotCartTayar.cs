@@ -180,7 +180,7 @@ namespace FileReadWriterDAL
                     throw new ApplicationException("ERROR: Path to File not found...");
                 }
                 TekrotCartTayarInfo_4_4 GetTect = GetTekrotCartTayar(out Err, null);
-                if ((GetTect == null && Helper.IsFileNotExist(Err)) || (GetTect == null && String.IsNullOrWhiteSpace(Err)) || GetTect.CompareTo(T_TAYAR) > 0)
+                if ((GetTect == null && Helper.IsFileNotExist(Err)) || (GetTect == null && String.IsNullOrWhiteSpace(Err)) || GetTect == null || GetTect.CompareTo(T_TAYAR) > 0)
                 {
                     Type T = null;
                     Assembly A = DataAccess.GetAssemblyTypeTekrotCartTayar(ref T);
@@ -189,6 +189,7 @@ namespace FileReadWriterDAL
                     {
                         return V.WriteToGenericObject<TekrotCartTayarInfo_4_4>(T_TAYAR, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception e)
@@ -300,7 +301,7 @@ namespace FileReadWriterDAL
             try
             {
                 GetTect = GetTekrotCartTayar(out Err, null);
-                if (GetTect.CompareTo(T_TAYAR) > 0)
+                if (GetTect == null || GetTect.CompareTo(T_TAYAR) > 0)
                 {
                     if (String.IsNullOrEmpty(FILE_PATH))
                         return false;
@@ -323,10 +324,11 @@ namespace FileReadWriterDAL
                         }
                         if (S_B != null && S_B.Length > 0)
                         {
-                            Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), 1255);
+                            return Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), 1255);
                         }
                     }
                     
+                    return false;
                 }
             }
             catch(Exception e)

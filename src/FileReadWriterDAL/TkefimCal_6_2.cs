@@ -154,7 +154,7 @@ namespace FileReadWriterDAL
                     throw new ApplicationException("ERROR: Path to File not found...");
                 }
                 TkefimCalInfo_6_2 GetTect = GetTkefimCal(out Err,null);
-                if ((GetTect == null && Helper.IsFileNotExist(Err)) || (GetTect == null && String.IsNullOrWhiteSpace(Err)) || GetTect.CompareTo(TCI) > 0)
+                if ((GetTect == null && Helper.IsFileNotExist(Err)) || (GetTect == null && String.IsNullOrWhiteSpace(Err)) || GetTect == null || GetTect.CompareTo(TCI) > 0)
                 {
                     Type T = null;
                     System.Reflection.Assembly A = DataAccess.GetAssemblyTypeTkefimCal_6_2(ref T);
@@ -163,6 +163,7 @@ namespace FileReadWriterDAL
                     {
                         return V.WriteToGenericObject<TkefimCalInfo_6_2>(TCI, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception e)

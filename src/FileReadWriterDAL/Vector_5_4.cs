@@ -119,7 +119,7 @@ namespace FileReadWriterDAL
 				}
 				VectorInfo_5_4 DB_DATA = GetVector_5_4(out Err);
 				if ((DB_DATA == null && Helper.IsFileNotExist(Err)) ||
-					(DB_DATA == null && String.IsNullOrWhiteSpace(Err)) || DB_DATA.CompareTo(V4) > 0)
+					(DB_DATA == null && String.IsNullOrWhiteSpace(Err)) || DB_DATA == null || DB_DATA.CompareTo(V4) > 0)
 				{
 					Type V_TYPE = null;
 					Assembly V_ASS = DataAccess.GetAssemblyTypeVector4(ref V_TYPE);
@@ -128,6 +128,7 @@ namespace FileReadWriterDAL
 					{
 						return GD.WriteToGenericObject<VectorInfo_5_4>(V4, V_TYPE, FILE_PATH, "N");
 					}
+					return false;
 				}
 			}
 			catch (Exception Ex) { Helper.WriteLog(Ex.Message); return false; }
@@ -184,7 +185,7 @@ namespace FileReadWriterDAL
 			try
 			{
 				VectorInfo_5_4 DB_DATA = GetVector_5_4(out Err);
-				if (DB_DATA.CompareTo(V4) > 0)
+				if (DB_DATA == null || DB_DATA.CompareTo(V4) > 0)
 				{
 					Type V_TYPE = null;
 					Assembly V_ASS = DataAccess.GetAssemblyTypeVector4(ref V_TYPE);
@@ -206,9 +207,10 @@ namespace FileReadWriterDAL
 						}
 						if (S_B != null && S_B.Length > 0)
 						{
-							Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), 1255);
+							return Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), 1255);
 						}
 					}
+					return false;
 				}
 			}
 			catch (Exception Ex) { Helper.WriteLog(Ex.Message); return false; }

@@ -128,7 +128,7 @@ namespace FileReadWriterDAL
                 }
                 VectorInfo_5_81 DATA = GetVector_5_81(out ERR, null);
 
-                if (DATA == null && PRUtility.Helper.IsFileNotExist(ERR) || DATA == null && string.IsNullOrWhiteSpace(ERR) || DATA.CompareTo(V81) > 0)
+                if (DATA == null && PRUtility.Helper.IsFileNotExist(ERR) || DATA == null && string.IsNullOrWhiteSpace(ERR) || DATA == null || DATA.CompareTo(V81) > 0)
                 {
                     Type T = null;
                     System.Reflection.Assembly t = DataAccess.GetAssemblyTypeVector81(ref T);
@@ -137,6 +137,7 @@ namespace FileReadWriterDAL
                     {
                         return gd.WriteToGenericObject(V81, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception ex)

@@ -128,7 +128,7 @@ namespace FileReadWriterDAL
                 }
                 VectorInfo_5_82 DATA = GetVector_5_82(out ERR, null);
 
-                if (DATA == null && PRUtility.Helper.IsFileNotExist(ERR) || DATA == null && string.IsNullOrWhiteSpace(ERR) || DATA.CompareTo(V82) > 0)
+                if (DATA == null && PRUtility.Helper.IsFileNotExist(ERR) || DATA == null && string.IsNullOrWhiteSpace(ERR) || DATA == null || DATA.CompareTo(V82) > 0)
                 {
                     Type T = null;
                     System.Reflection.Assembly t = DataAccess.GetAssemblyTypeVector82(ref T);
@@ -137,6 +137,7 @@ namespace FileReadWriterDAL
                     {
                         return gd.WriteToGenericObject(V82, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception ex)

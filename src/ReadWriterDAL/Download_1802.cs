@@ -126,7 +126,7 @@ namespace FileReadWriterDAL
                 DownloadInfo_1802 dOld =  GetDownload_1802(out Err, null);
 
                 if ((dOld == null && Helper.IsFileNotExist(Err)) || (dOld == null && string.IsNullOrWhiteSpace(Err)) || 
-                    dOld.CompareTo(D1802) > 0)
+                    dOld == null || dOld.CompareTo(D1802) > 0)
                 {
                     Type T = null;
                     Assembly ass = DataAccess.GetAssemblyTypeDownload_1802(ref T);
@@ -135,6 +135,7 @@ namespace FileReadWriterDAL
                     {
                         return gObj.WriteToGenericObject<DownloadInfo_1802>(D1802, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception ex)

@@ -131,7 +131,7 @@ namespace FileReadWriterDAL
 
                     if (fT == typeof(string) || fT.IsPrimitive )
                     {
-                        S_B.Append(Helper.GetFormatData(NEXT_FIELD.GetValue(V).ToString(),
+                        S_B.Append(Helper.GetFormatData(NEXT_FIELD.GetValue(V)?.ToString(),
                             ca.Size, (fT == typeof(string) ? ca.IsNumeric : true), (fT == typeof(string) ? ca.IsNumeric : true)));
                     }
                     else if (fT ==typeof(DateTime))
@@ -154,13 +154,13 @@ namespace FileReadWriterDAL
                         if (fT == typeof(string[]) || fT == typeof(int[]) || fT == typeof(long[]) || fT == typeof(short[]) || fT == typeof(float[])
                              || fT == typeof(double[]) || fT == typeof(decimal[]))
                         {
-                            object[] oArr = (Object[])NEXT_FIELD.GetValue(V);
+                            object[] oArr = ((Array)NEXT_FIELD.GetValue(V))?.Cast<object>().ToArray();
                              if (oArr == null || oArr.Length == 0)  //application error!!!
                                  break;
 
                             for (int i = 0; i < oArr.Length; i++)
                             {
-                                S_B.Append(Helper.GetFormatData(oArr[i].ToString(),ca.Size, (fT.GetElementType() == typeof(string) ? false : true), (fT.GetElementType() == typeof(string) ? false : true)));
+                                S_B.Append(Helper.GetFormatData(oArr[i]?.ToString(),ca.Size, (fT.GetElementType() == typeof(string) ? false : true), (fT.GetElementType() == typeof(string) ? false : true)));
                             }
                         }
                         else
@@ -199,7 +199,7 @@ namespace FileReadWriterDAL
 
                     if (fT == typeof(string) || fT.IsPrimitive )
                     {
-                        S_B.Append(Helper.GetFormatData(NEXT_FIELD.GetValue(V).ToString(),
+                        S_B.Append(Helper.GetFormatData(NEXT_FIELD.GetValue(V)?.ToString(),
                             ca.Size, (fT == typeof(string) ? false : true), (fT == typeof(string) ? false : true)));
                     }
                     else if (fT == typeof(DateTime))
@@ -222,11 +222,11 @@ namespace FileReadWriterDAL
                         if (fT == typeof(string[]) || fT == typeof(int[]) || fT == typeof(long[]) || fT == typeof(short[]) || fT == typeof(float[])
                              || fT == typeof(double[]) || fT == typeof(decimal[]))
                         {
-                            object[] oArr = (Object[])NEXT_FIELD.GetValue(V);
+                            object[] oArr = ((Array)NEXT_FIELD.GetValue(V))?.Cast<object>().ToArray();
                             
                             for (int i = 0; i < oArr.Length; i++)
                             {
-                                S_B.Append(Helper.GetFormatData(oArr[i].ToString(),ca.Size, (fT.GetElementType() == typeof(string) ? false : true), (fT.GetElementType() == typeof(string) ? false : true)));
+                                S_B.Append(Helper.GetFormatData(oArr[i]?.ToString(),ca.Size, (fT.GetElementType() == typeof(string) ? false : true), (fT.GetElementType() == typeof(string) ? false : true)));
                             }
                         }
                          else
@@ -340,7 +340,7 @@ namespace FileReadWriterDAL
                                         INDEX_POSITION = (INDEX_POSITION <= 0 ? att.Position : INDEX_POSITION);
                                         for (int el = 0; el < FIELD_ARR.Length ; el++)
                                         {
-                                            FIELD_ARR.SetValue(Serializer.GetEnurableData(DataChar, INDEX_POSITION, att.Size), el);
+                                            FIELD_ARR.SetValue(Serializer.GetEnurableData<object>(DataChar, INDEX_POSITION, att.Size, FieldType.GetElementType(), att, FIELDS[i], false), el);
                                             INDEX_POSITION += att.Size;
                                         }
                                         FIELDS[i].SetValue(O, FIELD_ARR);
@@ -483,7 +483,7 @@ namespace FileReadWriterDAL
                                         INDEX_POSITION = (INDEX_POSITION <= 0 ? att.Position : INDEX_POSITION);
                                         for (int el = 0; el < FIELD_ARR.Length ; el++)
                                         {
-                                            FIELD_ARR.SetValue(Serializer.GetEnurableData(DataChar, INDEX_POSITION, att.Size), el);
+                                            FIELD_ARR.SetValue(Serializer.GetEnurableData<object>(DataChar, INDEX_POSITION, att.Size, FieldType.GetElementType(), att, FIELDS[i], false), el);
                                             INDEX_POSITION += att.Size;
                                         }
                                         FIELDS[i].SetValue(O, FIELD_ARR);
@@ -627,8 +627,8 @@ namespace FileReadWriterDAL
                             INDEX_POSITION = (INDEX_POSITION < 0 ? 0 : INDEX_POSITION);
                             for (int el = 0; el < FIELD_ARR.Length; el++)
                             {
-                                if (FieldType.GetElementType() == typeof(string))
-                                    FIELD_ARR.SetValue(Serializer.GetEnurableData<string>(Data, INDEX_POSITION, att.Size, FieldType.GetElementType(), att, NEXT_FIELD, IS_TANDEM), el);
+                                if (FieldType.GetElementType() == typeof(string) || FieldType.GetElementType().IsPrimitive)
+                                    FIELD_ARR.SetValue(Serializer.GetEnurableData<object>(Data, INDEX_POSITION, att.Size, FieldType.GetElementType(), att, NEXT_FIELD, IS_TANDEM), el);
                                 INDEX_POSITION += att.Size;
                             }
                             NEXT_FIELD.SetValue(Obj, FIELD_ARR);

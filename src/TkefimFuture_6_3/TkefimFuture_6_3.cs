@@ -112,7 +112,7 @@ namespace FileReadWriterDAL
             }
             else
             {
-                GET_FILE_PATH_N_MESER(N_MESER);
+                if (N_MESER != 0) GET_FILE_PATH_N_MESER(N_MESER);
                 this.FILE_PATH = PRUtility.Helper.GetfullPath(this.FILE_PATH, this.WD);
             }
             if (string.IsNullOrEmpty(this.FILE_PATH))
@@ -197,7 +197,7 @@ namespace FileReadWriterDAL
                 }
                 else
                 {
-                    GET_FILE_PATH_N_MESER(N_MESER);
+                    if (N_MESER != 0) GET_FILE_PATH_N_MESER(N_MESER);
                     this.FILE_PATH = PRUtility.Helper.GetfullPath(this.FILE_PATH, this.WD);
                 }
                 if (string.IsNullOrEmpty(this.FILE_PATH))
@@ -206,7 +206,7 @@ namespace FileReadWriterDAL
                     throw (new ApplicationException("ERROR: Path to File not found..."));
                 }
                 TkefimFutureInfo_6_3 FromFile = GetTkefimFuture(out Err, FP, N_MESER);
-                if (FromFile == null && PRUtility.Helper.IsFileNotExist(Err) || FromFile == null && string.IsNullOrWhiteSpace(Err) || FromFile.CompareTo(TFI) > 0)
+                if (FromFile == null && PRUtility.Helper.IsFileNotExist(Err) || FromFile == null && string.IsNullOrWhiteSpace(Err) || FromFile == null || FromFile.CompareTo(TFI) > 0)
                 {
                     Type requeiredType = null;
                     var q = DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requeiredType);
@@ -216,6 +216,7 @@ namespace FileReadWriterDAL
                     {
                         return g.WriteToGenericObject<TkefimFutureInfo_6_3>(TFI, requeiredType, this.FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception e)

@@ -142,7 +142,7 @@ namespace FileReadWriterDAL
                     throw (new ApplicationException("ERROR: Path to File not found..."));
                 }
                 TkefimIsraInfo_6_1 FromFile = GetTkefimIsra(out Err);
-                if (FromFile == null && PRUtility.Helper.IsFileNotExist(Err) || FromFile == null && string.IsNullOrWhiteSpace(Err) || FromFile.CompareTo(TII) > 0)
+                if (FromFile == null && PRUtility.Helper.IsFileNotExist(Err) || FromFile == null && string.IsNullOrWhiteSpace(Err) || FromFile == null || FromFile.CompareTo(TII) > 0)
                 {
                     Type requeiredType = null;
                     var q = DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requeiredType);
@@ -152,6 +152,7 @@ namespace FileReadWriterDAL
                     {
                         return g.WriteToGenericObject<TkefimIsraInfo_6_1>(TII, requeiredType, this.FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception e)

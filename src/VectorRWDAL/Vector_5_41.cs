@@ -142,7 +142,7 @@ namespace FileReadWriterDAL
 
                 VectorInfo_5_41 db = GetVector_5_41(out Err);
 
-                if (db == null && Helper.IsFileNotExist(Err) || db == null && string.IsNullOrWhiteSpace(Err) || db.CompareTo(V41) > 0)
+                if (db == null && Helper.IsFileNotExist(Err) || db == null && string.IsNullOrWhiteSpace(Err) || db == null || db.CompareTo(V41) > 0)
                 {
                     Type type = null;
                     Assembly assembly = DataAccess.GetAssemblyTypeVector41(ref type);
@@ -151,6 +151,7 @@ namespace FileReadWriterDAL
                     {
                         return gdVector.WriteToGenericObject<VectorInfo_5_41>(V41, type, FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception ex)

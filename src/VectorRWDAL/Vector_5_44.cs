@@ -142,7 +142,7 @@ namespace FileReadWriterDAL
 
                 VectorInfo_5_44 db = GetVector_5_44(out Err);
 
-                if (db == null && Helper.IsFileNotExist(Err) || db == null && string.IsNullOrWhiteSpace(Err) || db.CompareTo(V44) > 0)
+                if (db == null && Helper.IsFileNotExist(Err) || db == null && string.IsNullOrWhiteSpace(Err) || db == null || db.CompareTo(V44) > 0)
                 {
                     Type type = null;
                     Assembly assembly = DataAccess.GetAssemblyTypeVector44(ref type);
@@ -151,6 +151,7 @@ namespace FileReadWriterDAL
                     {
                         return gdVector.WriteToGenericObject<VectorInfo_5_44>(V44, type, FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception ex)

@@ -142,7 +142,7 @@ namespace FileReadWriterDAL
 
                 VectorInfo_5_64 db = GetVector_5_64(out Err);
 
-                if (db == null && Helper.IsFileNotExist(Err) || db == null && string.IsNullOrWhiteSpace(Err) || db.CompareTo(V64) > 0)
+                if (db == null && Helper.IsFileNotExist(Err) || db == null && string.IsNullOrWhiteSpace(Err) || db == null || db.CompareTo(V64) > 0)
                 {
                     Type type = null;
                     Assembly assembly = DataAccess.GetAssemblyTypeVector64(ref type);
@@ -151,6 +151,7 @@ namespace FileReadWriterDAL
                     {
                         return gdVector.WriteToGenericObject<VectorInfo_5_64>(V64, type, FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception ex)

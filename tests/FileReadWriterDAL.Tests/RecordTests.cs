@@ -31,6 +31,49 @@ namespace FileReadWriterDAL.Tests
         }
 
         [Fact]
+        public void OldWriters_CreateTheirMissingFile()
+        {
+            //each DAL is pointed at FP by a read of its missing file, then its old writer creates the file
+            var LEUMI = new MoadonLeumiCard();
+            LEUMI.GetMoadonLeumiCard(out _, FP);
+            Assert.True(LEUMI.WriteMoadonLeumiCard1(new MoadonLeumiCardInfo_3_6_3 { No_entries = 1, ARR_M_LEUMI = new[] { new MOADON_LEUMI { club_code = 301, bin_prefix = "532610", points_rate = 15 } } }));
+            var V6 = new Vector_5_6();
+            V6.GetVector_5_6(out _, FP);
+            Assert.True(V6.WriteToVectorInfo_5_6x(new VectorInfo_5_6 { no_entries = 1, service_codes = new[] { "101" } }));
+            File.Delete(Path.Combine(FP, "1306.txt"));
+            Assert.True(V6.WriteToVectorInfo_5_61x(new VectorInfo_5_6 { no_entries = 2, service_codes = new[] { "101", "X2" } }));
+            Assert.EndsWith("02101X2 ", File.ReadAllText(Path.Combine(FP, "1306.txt")));
+            var CART_PL = new TecrotCartPL();
+            CART_PL.GetTecrotCartPL(out _, FP);
+            Assert.True(CART_PL.WriteToTecrotCartPL1(new TecrotCartPLInfo_4_1 { no_entries = 1, floor_defs = new[] { new Floor_Defs { card_type = 1, shekel_floor = new[] { new Shekel_Floor(), new Shekel_Floor(), new Shekel_Floor() } } } }));
+            var ISRACART = new MuadonIsracart();
+            ISRACART.GetMuadonIsracart(out _, FP);
+            Assert.True(ISRACART.WriteMuadonIsracart1(new MuadonIsracartInfo_3_6_1 { No_entries = 1, ARR_M_ISRACART = new[] { new M_ISRACART { club_code = 88, club_name = "TRAVEL" } } }));
+            var CLALIM = new ParammClalim();
+            CLALIM.GetParammClalim(out _, FP);
+            Assert.True(CLALIM.WriteParammClalim1(new ParammClalimInfo { max_transactions = 999 }));
+            var SHITA_ONE = new TecrotShitaOne();
+            SHITA_ONE.GetTecrotShitaOne(out _, FP);
+            Assert.True(SHITA_ONE.WriteToTecrotShitaOne1(new TecrotShitaOneInfo_4_3 { no_entries = 1, local_floorsTSO = new[] { new LocalFloorsTSO { card_type = 1, shekel_floorTSO = new[] { new Shekel_FloorTSO(), new Shekel_FloorTSO() } } } }));
+            var SHITA_ZERO = new TecrotShitaZero();
+            SHITA_ZERO.GetTecrotShitaZero(out _, FP);
+            Assert.True(SHITA_ZERO.WriteToTecrotShitaZero1(new TecrotShitaZeroInfo_4_2 { no_entries = 1, local_floors = new[] { new LocalFloors { card_type = 1, floor_amount = 250 } } }));
+            var SOLEK = new ParammSolekCartTayar();
+            SOLEK.GetParammSolekCartTayar(out _, FP);
+            Assert.True(SOLEK.WriteParammSolekCartTayar1(new ParammSolekCartTayarInfo { num_entries = 1, touristParams = new[] { new TouristParams { card_brand = 1, country_code = "USA" } } }));
+            var MASOF = new DynamicMishudarMasof();
+            MASOF.GetDynamicMishudarMasof(out _, FP);
+            Assert.True(MASOF.WriteChangesToMishudarMasof1(new DynamicMishudarMasofInfo { date = new DateTime(2026, 12, 11), BlackListGen = 119 }));
+            var V4 = new Vector_5_4();
+            V4.GetVector_5_4(out _, FP);
+            Assert.True(V4.WriteToVector_5_4x(new VectorInfo_5_4 { terminal_type = 3, terminal_id = "T0012345" }));
+            var TAYAR = new TekrotCartTayar();
+            TAYAR.GetTekrotCartTayar(out _, FP);
+            Assert.True(TAYAR.WriteToTekrotCartTayar1(new TekrotCartTayarInfo_4_4 { no_entries = 1, tayar_floors = new[] { new CartTayarFloor { card_brand = 1, floor_amount = 80000 } } }));
+            Assert.Equal(11, Directory.GetFiles(FP).Length);
+        }
+
+        [Fact]
         public void MuadonIsracart_RoundTrip()
         {
             var DAL = new MuadonIsracart();
@@ -76,6 +119,10 @@ namespace FileReadWriterDAL.Tests
                 }
             };
             RoundTrip(M, R => DAL.WriteToMesparMoadonCal(R, FP), () => DAL.GetMesparMoadonCal(out _, FP), DAL.GetDataFromObject, T => DAL.GetObject(T));
+
+            M.brand_clubs[1].club_numbers[0] = null;
+            Assert.True(DAL.WriteToMesparMoadonCal(M, FP));
+            Assert.Equal("", DAL.GetMesparMoadonCal(out _, FP).brand_clubs[1].club_numbers[0]);
         }
 
         [Fact]

@@ -1,10 +1,31 @@
 using System;
 using System.IO;
 using Model;
+using StructSerializer;
 using Xunit;
 
 namespace FileReadWriterDAL.Tests
 {
+    public class AmountsRecord
+    {
+        [StructElement(Position = 0, Size = 2)]
+        public int no_entries;
+        [StructElement(Position = 2, Size = 4)]
+        public int[] amounts;
+        [StructElement(Position = 10, Size = 4)]
+        public string name;
+        [StructElement(Position = 14, Size = 8)]
+        public AmountsEntry[] entries;
+    }
+
+    public class AmountsEntry
+    {
+        [StructElement(Position = 0, Size = 3, Occurs = 2)]
+        public short[] codes;
+        [StructElement(Position = 6, Size = 2)]
+        public string label;
+    }
+
     public class RuleTests : TestFolder
     {
         private static VectorInfo_5_15 NewRecord()
@@ -78,6 +99,27 @@ namespace FileReadWriterDAL.Tests
             Assert.Equal("020100030122222", File.ReadAllText(FILE).Trim());
 
             Assert.False(new Vector_5_15().WriteToVectorInfo_5_15(NewRecord(), Path.Combine(FP, "missing", "1315.txt")));
+        }
+
+        [Fact]
+        public void NumberArraysAndNullStrings_AreWrittenAndReadBack()
+        {
+            var G = new GenericData();
+            var A = new AmountsRecord
+            {
+                no_entries = 2,
+                amounts = new[] { 5, 120 },
+                entries = new[] { new AmountsEntry { codes = new short[] { 1, 2 } }, new AmountsEntry { codes = new short[] { 3, 4 }, label = "OK" } }
+            };
+            string DATA = G.GetFromoGenericObject(A, typeof(AmountsRecord));
+            Assert.Equal("02" + "00050120" + "    " + "001002  " + "003004OK", DATA);
+
+            var READ = G.GET_OBJECT_DATA<AmountsRecord>(typeof(AmountsRecord), DATA.ToCharArray());
+            Assert.Equal(new[] { 5, 120 }, READ.amounts);
+            Assert.Equal(new short[] { 3, 4 }, READ.entries[1].codes);
+            File.WriteAllText(Path.Combine(FP, "amounts.txt"), DATA);
+            Assert.Equal(new[] { 5, 120 }, G.GET_VECTOR<AmountsRecord>(typeof(AmountsRecord), Path.Combine(FP, "amounts.txt")).amounts);
+            Assert.Equal(new[] { 5, 120 }, G.GET_STRUCT_DATA<AmountsRecord>(typeof(AmountsRecord), Path.Combine(FP, "amounts.txt")).amounts);
         }
 
         [Fact]

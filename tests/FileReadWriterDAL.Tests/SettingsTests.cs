@@ -29,6 +29,16 @@ namespace FileReadWriterDAL.Tests
             Assert.Equal(DAL.ToXML(S), File.ReadAllText(FILE, Encoding.GetEncoding(1255)));
             Assert.Equivalent(S, new Start().GetStartInfo(out _, FILE), true);
             Assert.Equivalent(S, DAL.GetObject(DAL.GetDataFromObject(S).Replace(">Tcpip<", ">TCPIP<").Replace("TerminalNumber>", "terminalnumber>")), true);
+
+            //a new Start creates the file it is given, compares with that file, and says when the folder is missing
+            string NEW_FILE = Path.Combine(FP, "new", "START.xml");
+            Assert.False(new Start().WriteToStartInfo(S, NEW_FILE));
+            Directory.CreateDirectory(Path.Combine(FP, "new"));
+            Assert.True(new Start().WriteToStartInfo(S, NEW_FILE));
+            Assert.Equivalent(S, new Start().GetStartInfo(out _, NEW_FILE), true);
+            File.SetLastWriteTime(NEW_FILE, new DateTime(2000, 1, 1));
+            Assert.True(new Start().WriteToStartInfo(S, NEW_FILE));
+            Assert.Equal(new DateTime(2000, 1, 1), File.GetLastWriteTime(NEW_FILE));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Model;
 using ModelData;
 using Xunit;
@@ -21,6 +22,15 @@ namespace FileReadWriterDAL.Tests
                 }
             };
             RoundTrip(V, R => DAL.WriteToVector1(R, 1, FP), () => DAL.GetVector1(1, out _, FP), DAL.GetDataFromObject, D => DAL.GetObject(D));
+
+            //the same record is compared with FP's file and not written again; a file that cannot be read is written over
+            string FILE = Path.Combine(FP, "1301.txt");
+            File.SetLastWriteTime(FILE, new DateTime(2000, 1, 1));
+            Assert.True(DAL.WriteToVector1(V, 1, FP));
+            Assert.Equal(new DateTime(2000, 1, 1), File.GetLastWriteTime(FILE));
+            File.WriteAllText(FILE, "broken line that is longer than the layout");
+            Assert.True(DAL.WriteToVector1(V, 1, FP));
+            Assert.Equivalent(V, DAL.GetVector1(1, out _, FP), true);
         }
 
         [Fact]
@@ -37,6 +47,10 @@ namespace FileReadWriterDAL.Tests
             var DAL = new Vector_5_6();
             var V = new VectorInfo_5_6 { no_entries = 3, service_codes = new[] { "101", "201", "X2" } };
             RoundTrip(V, R => DAL.WriteToVectorInfo_5_6(R, FP), () => DAL.GetVector_5_6(out _, FP), DAL.GetDataFromObject, D => DAL.GetObject(D));
+
+            V.service_codes[2] = null;
+            Assert.True(DAL.WriteToVectorInfo_5_6(V, FP));
+            Assert.Equal("", DAL.GetVector_5_6(out _, FP).service_codes[2]);
         }
 
         [Fact]
@@ -45,6 +59,10 @@ namespace FileReadWriterDAL.Tests
             var DAL = new Vector_5_11();
             var V = new VectorInfo_5_11 { max_amount = 9876543210, max_installments = 36, currency = "ILS" };
             RoundTrip(V, R => DAL.WriteToVectorInfo_5_11(R, FP), () => DAL.GetVector_5_11(out _, FP), DAL.GetDataFromObject, D => DAL.GetObject(D));
+
+            File.WriteAllText(Path.Combine(FP, "1311.txt"), "broken line that is longer than the layout");
+            Assert.True(DAL.WriteToVectorInfo_5_11(V, FP));
+            Assert.Equivalent(V, DAL.GetVector_5_11(out _, FP), true);
         }
 
         [Fact]
@@ -61,6 +79,10 @@ namespace FileReadWriterDAL.Tests
             var DAL = new Vector_5_15();
             var V = new VectorInfo_5_15 { effective_date = new DateTime(2026, 12, 1), version = 42, description = "WINTER TABLES" };
             RoundTrip(V, R => DAL.WriteToVectorInfo_5_15(R, FP), () => DAL.GetVector_5_15(out _, FP), DAL.GetDataFromObject, D => DAL.GetObject(D));
+
+            V.description = null;
+            Assert.True(DAL.WriteToVectorInfo_5_15(V, FP));
+            Assert.Equal("", DAL.GetVector_5_15(out _, FP).description);
         }
 
         [Fact]

@@ -285,9 +285,9 @@ namespace FileReadWriterDAL
 
 
                 //to compare with the incomming object, read the file
-                VectorInfo1 V = GetVector1(vector, out Err);
+                VectorInfo1 V = GetVector1(vector, out Err, FP);
                 if ((V == null && Helper.IsFileNotExist(Err)) ||
-                       (V == null && string.IsNullOrWhiteSpace(Err)) || (V.CompareTo(V1) > 0))
+                       (V == null && string.IsNullOrWhiteSpace(Err)) || (V == null || V.CompareTo(V1) > 0))
                 {
 
                     Type H_TYPE = null;
@@ -306,6 +306,7 @@ namespace FileReadWriterDAL
                         return generic.WriteToGenericObject(V1, H_TYPE, FILE_PATH, "N");
 
                     }
+                    return false;
 
                 }
 
@@ -342,7 +343,7 @@ namespace FileReadWriterDAL
 
                 VectorInfo1 V = GetVector1(vector,out Err);
 
-                if (V.CompareTo(V1) > 0)
+                if (V == null || V.CompareTo(V1) > 0)
                 {
 
                     Type H_TYPE = null;
@@ -380,10 +381,11 @@ namespace FileReadWriterDAL
 
                         // insert Underlying string into the file
                         if (SB != null && SB.Length > 0)
-                            Helper.WriteDataToFiles((vector == 1 ? FILE_PATH1 : FILE_PATH1), SB.ToString(), Serializer.encoding);
+                            return Helper.WriteDataToFiles(Helper.GetfullPath(vector == 1 ? FILE_PATH1 : FILE_PATH1, WD), SB.ToString(), Serializer.encoding);
                     }
 
 
+                    return false;
                 }
 
             }
@@ -620,7 +622,7 @@ namespace FileReadWriterDAL
             {
                 try
                 {
-                    var obj = (from line in File.ReadAllLines((vector == 1 ? FILE_PATH1 : FILE_PATH1), Encoding.GetEncoding(Serializer.encoding))
+                    var obj = (from line in File.ReadAllLines(Helper.GetfullPath(vector == 1 ? FILE_PATH1 : FILE_PATH1, WD), Encoding.GetEncoding(Serializer.encoding))
                                where !string.IsNullOrWhiteSpace(line)
                                select line);
 

@@ -240,7 +240,7 @@ namespace FileReadWriterDAL
                 VectorInfo_5_11 V = GetVector_5_11(out Err);
 
                 if ((V == null && Helper.IsFileNotExist(Err)) ||
-               (V == null && String.IsNullOrWhiteSpace(Err)) || (V.CompareTo(V11) > 0))
+               (V == null && String.IsNullOrWhiteSpace(Err)) || (V == null || V.CompareTo(V11) > 0))
                 {
 
                     Type H_TYPE = null;
@@ -257,6 +257,7 @@ namespace FileReadWriterDAL
                         return Generic.WriteToGenericObject(V11, H_TYPE, FILE_PATH, "N");
 
                     }
+                    return false;
 
                 }
             }

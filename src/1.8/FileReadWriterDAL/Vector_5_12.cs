@@ -261,7 +261,7 @@ namespace FileReadWriterDAL
                 //to compare with the incomming object, read the file
                 VectorInfo_5_12 V = GetVector_5_12(out Err);
                 if ((V == null && Helper.IsFileNotExist(Err)) ||
-                       (V == null && String.IsNullOrWhiteSpace(Err)) || (V.CompareTo(V12) > 0))
+                       (V == null && String.IsNullOrWhiteSpace(Err)) || (V == null || V.CompareTo(V12) > 0))
                 {
 
                     Type H_TYPE = null;
@@ -278,6 +278,7 @@ namespace FileReadWriterDAL
                         return Generic.WriteToGenericObject(V12, H_TYPE, FILE_PATH, "N");
 
                     }
+                    return false;
 
                 }
             }

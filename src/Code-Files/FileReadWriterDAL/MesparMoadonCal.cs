@@ -231,7 +231,7 @@ namespace FileReadWriterDAL
 
                 Model.MesparMoadonCalInfo_3_6_4 MesparMoadonCalOld = GetMesparMoadonCal(out Err);
 
-                if ((MesparMoadonCalOld == null && Helper.IsFileNotExist(Err)) || (MesparMoadonCalOld == null && string.IsNullOrWhiteSpace(Err)) || MesparMoadonCalOld.CompareTo(m_cal) > 0)
+                if ((MesparMoadonCalOld == null && Helper.IsFileNotExist(Err)) || (MesparMoadonCalOld == null && string.IsNullOrWhiteSpace(Err)) || MesparMoadonCalOld == null || MesparMoadonCalOld.CompareTo(m_cal) > 0)
                 {
                     // step 1 : get Types and assembly
                     Type H_TYPE = null;
@@ -245,6 +245,7 @@ namespace FileReadWriterDAL
                         //write stream of data to file
                         return G_DATA.WriteToGenericObject<Model.MesparMoadonCalInfo_3_6_4>(m_cal, H_TYPE, FILE_PATH,"N");
                     }   
+                    return false;
                 }
             }
             catch (Exception ex)

@@ -183,7 +183,7 @@ namespace FileReadWriterDAL
 
                 Model.MoadonLeumiCardInfo_3_6_3 MoadonLeumiCardInfoOld = GetMoadonLeumiCard(out err, null);
                 
-                if ((MoadonLeumiCardInfoOld == null && Helper.IsFileNotExist(err)) || (MoadonLeumiCardInfoOld == null && string.IsNullOrWhiteSpace(err)) || MoadonLeumiCardInfoOld.CompareTo(m_leumi) > 0)
+                if ((MoadonLeumiCardInfoOld == null && Helper.IsFileNotExist(err)) || (MoadonLeumiCardInfoOld == null && string.IsNullOrWhiteSpace(err)) || MoadonLeumiCardInfoOld == null || MoadonLeumiCardInfoOld.CompareTo(m_leumi) > 0)
                 {
                     // step 1 : get Types and assembly
                     Type H_TYPE = null;
@@ -197,6 +197,7 @@ namespace FileReadWriterDAL
                         //write stream of data to file
                         return G_DATA.WriteToGenericObject<Model.MoadonLeumiCardInfo_3_6_3>(m_leumi, H_TYPE, FILE_PATH,"N");
                     }
+                    return false;
                 }
             }
             catch (Exception ex)
@@ -330,7 +331,7 @@ namespace FileReadWriterDAL
             {
                 Model.MoadonLeumiCardInfo_3_6_3 m_leumi_LOCAL = GetMoadonLeumiCard(out err, null);
 
-                if (m_leumi_LOCAL.CompareTo(m_leumi) > 0)
+                if (m_leumi_LOCAL == null || m_leumi_LOCAL.CompareTo(m_leumi) > 0)
                 {
                     // step 1 : get data from the file
                     if (string.IsNullOrEmpty(FILE_PATH))
@@ -365,10 +366,11 @@ namespace FileReadWriterDAL
                         //write stream of data to file
                         if (S_B != null && S_B.Length > 0)
                         {
-                            Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(),1255);
+                            return Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(),1255);
                         }
                     }
 
+                    return false;
                 }
             }
             catch (Exception ex)

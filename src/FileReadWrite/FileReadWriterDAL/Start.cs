@@ -111,8 +111,8 @@ namespace FileReadWriterDAL
 
             try
             {
-                ModelInsideData.StartInfo Old_StI = GetStartInfo(out Err, null);
-                if ((Old_StI == null && string.IsNullOrWhiteSpace(Err)) || Old_StI.CompareTo(StI) > 0)
+                ModelInsideData.StartInfo Old_StI = GetStartInfo(out Err, FP);
+                if ((Old_StI == null && string.IsNullOrWhiteSpace(Err)) || Old_StI == null || Old_StI.CompareTo(StI) > 0)
                 {
                     if (!string.IsNullOrEmpty(FP))
                         GetFilePath(FP, out Err);
@@ -131,9 +131,10 @@ namespace FileReadWriterDAL
                         data = ToXML(StI);
                         if (data != null && data.Length > 0)
                         {
-                            PRUtility.Helper.WriteDataToFiles(FILE_PATH, data, 1255);
+                            return PRUtility.Helper.WriteDataToFiles(FILE_PATH, data, 1255);
                         }
                     }
+                    return false;
                 }
             }
             catch (Exception ex)

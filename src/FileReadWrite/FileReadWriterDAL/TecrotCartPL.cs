@@ -123,7 +123,7 @@ namespace FileReadWriterDAL
                 old_t_cart = GetTecrotCartPL(out Err, null);
                 if (old_t_cart == null && PRUtility.Helper.IsFileNotExist(Err)
                     || old_t_cart == null && string.IsNullOrWhiteSpace(Err)
-                    || old_t_cart.CompareTo(t_cart) > 0)
+                    || old_t_cart == null || old_t_cart.CompareTo(t_cart) > 0)
                 {
                     System.Type type = null;
                     
@@ -133,6 +133,7 @@ namespace FileReadWriterDAL
                     {
                         return gData.WriteToGenericObject<Model.TecrotCartPLInfo_4_1>(t_cart, type, FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch (Exception ex)
@@ -222,7 +223,7 @@ namespace FileReadWriterDAL
             {
                 Model.TecrotCartPLInfo_4_1 old_t_cart;
                 old_t_cart = GetTecrotCartPL(out Err, null);
-                if (old_t_cart.CompareTo(t_cart) > 0)
+                if (old_t_cart == null || old_t_cart.CompareTo(t_cart) > 0)
                 {
                     if (string.IsNullOrEmpty(FILE_PATH))
                         return false;
@@ -247,9 +248,10 @@ namespace FileReadWriterDAL
                         }
                         if (S_B != null && S_B.Length > 0)
                         {
-                            PRUtility.Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), 1255);
+                            return PRUtility.Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), 1255);
                         }
                     }
+                    return false;
                 }
             }
             catch (Exception ex)

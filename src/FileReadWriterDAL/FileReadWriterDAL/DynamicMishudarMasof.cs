@@ -156,7 +156,7 @@ namespace FileReadWriterDAL
                 DynamicMishudarMasofInfo OldData = GetDynamicMishudarMasof(out Err);
 
 
-                if ((OldData == null && PRUtility.Helper.IsFileNotExist(Err)) || (OldData == null && string.IsNullOrWhiteSpace(Err)) || OldData.CompareTo(D_MASOF) > 0)
+                if ((OldData == null && PRUtility.Helper.IsFileNotExist(Err)) || (OldData == null && string.IsNullOrWhiteSpace(Err)) || OldData == null || OldData.CompareTo(D_MASOF) > 0)
                 {
 
                     Type MishudarMasofType = null;
@@ -168,6 +168,7 @@ namespace FileReadWriterDAL
                     {
                         return GD.WriteToGenericObject<DynamicMishudarMasofInfo>(D_MASOF, MishudarMasofType, FILE_PATH, @"N");
                     }
+                    return false;
                 }
             }
             catch (Exception x)
@@ -276,7 +277,7 @@ namespace FileReadWriterDAL
                 return false;
             try
             {
-                DynamicMishudarMasofInfo OldData = GetDynamicMishudarMasof(out Err);
+                DynamicMishudarMasofInfo OldData = GetDynamicMishudarMasof(out Err) ?? D_MASOF;
 
                 OldData = GetWriteData(OldData, D_MASOF);
 
@@ -306,8 +307,7 @@ namespace FileReadWriterDAL
 
                     if (D_SB != null && D_SB.Length > 0)
                     {
-                        PRUtility.Helper.WriteDataToFiles(FILE_PATH, D_SB.ToString(), 1255);
-                        return true;
+                        return PRUtility.Helper.WriteDataToFiles(FILE_PATH, D_SB.ToString(), 1255);
                     }
                 }
             }

@@ -162,7 +162,7 @@ namespace FileReadWriterDAL
 
                 TecrotShitaZeroInfo_4_2 firstData = GetTecrotShitaZero(out Err, null);
                 if ((firstData == null && Helper.IsFileNotExist(Err))  || (firstData == null && string.IsNullOrWhiteSpace(Err))
-                    || firstData.CompareTo(t_zero) > 0)
+                    || firstData == null || firstData.CompareTo(t_zero) > 0)
                 {
                     Type GenericType = null;
                     Assembly GenericAssembly = DALFactory.DataAccess.GetAssemblyTypeTecrotShitaZero(ref GenericType);
@@ -171,6 +171,7 @@ namespace FileReadWriterDAL
                     {
                         return genericData.WriteToGenericObject<TecrotShitaZeroInfo_4_2>(t_zero, GenericType, FILE_PATH, "N");
                     }
+                    return false;
                 }
                 
             }

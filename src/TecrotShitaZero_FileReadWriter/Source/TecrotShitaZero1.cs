@@ -46,7 +46,7 @@ namespace FileReadWriterDAL
             try
             {
                 TecrotShitaZeroInfo_4_2 firstData = GetTecrotShitaZero(out Err, null);
-                if (firstData.CompareTo(t_zero) > 0)
+                if (firstData == null || firstData.CompareTo(t_zero) > 0)
                 {
                     if (string.IsNullOrEmpty(FILE_PATH)) return false;
                     Type GenericType = null;
@@ -70,8 +70,9 @@ namespace FileReadWriterDAL
                     }
                     if (S_B != null && S_B.Length > 0)
                     {
-                        Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), IDAL.Declarations.CODE_PAGE.SHIFT_JIS);
+                        return Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), IDAL.Declarations.CODE_PAGE.SHIFT_JIS);
                     }
+                    return false;
                 }
 
             }

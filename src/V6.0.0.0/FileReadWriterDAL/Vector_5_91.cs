@@ -144,7 +144,7 @@ namespace FileReadWriterDAL
                     throw new ApplicationException("ERROR: Path to File not found...");
                 }
                 VectorInfo_5_91 prev_V91 = this.GetVector_5_91(out Msg);
-                if ((prev_V91 == null && Helper.IsFileNotExist(Msg)) || (prev_V91 == null && string.IsNullOrWhiteSpace(Msg)) || (prev_V91.CompareTo(V91) > 0))
+                if ((prev_V91 == null && Helper.IsFileNotExist(Msg)) || (prev_V91 == null && string.IsNullOrWhiteSpace(Msg)) || (prev_V91 == null || prev_V91.CompareTo(V91) > 0))
                 {
 
                     System.Type T = null;
@@ -155,6 +155,7 @@ namespace FileReadWriterDAL
                     {
                         return GD.WriteToGenericObject(V91, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
 
             }

@@ -144,7 +144,7 @@ namespace FileReadWriterDAL
                     throw new ApplicationException("ERROR: Path to File not found...");
                 }
                 VectorInfo_5_92 prev_V92 = this.GetVector_5_92(out Msg);
-                if ((prev_V92 == null && Helper.IsFileNotExist(Msg)) || (prev_V92 == null && string.IsNullOrWhiteSpace(Msg)) || (prev_V92.CompareTo(V92) > 0))
+                if ((prev_V92 == null && Helper.IsFileNotExist(Msg)) || (prev_V92 == null && string.IsNullOrWhiteSpace(Msg)) || (prev_V92 == null || prev_V92.CompareTo(V92) > 0))
                 {
 
                     System.Type T = null;
@@ -155,6 +155,7 @@ namespace FileReadWriterDAL
                     {
                         return GD.WriteToGenericObject(V92, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
 
             }

@@ -144,7 +144,7 @@ namespace FileReadWriterDAL
                     throw new ApplicationException("ERROR: Path to File not found...");
                 }
                 VectorInfo_5_93 prev_V93 = this.GetVector_5_93(out Msg);
-                if ((prev_V93 == null && Helper.IsFileNotExist(Msg)) || (prev_V93 == null && string.IsNullOrWhiteSpace(Msg)) || (prev_V93.CompareTo(V93) > 0))
+                if ((prev_V93 == null && Helper.IsFileNotExist(Msg)) || (prev_V93 == null && string.IsNullOrWhiteSpace(Msg)) || (prev_V93 == null || prev_V93.CompareTo(V93) > 0))
                 {
 
                     System.Type T = null;
@@ -155,6 +155,7 @@ namespace FileReadWriterDAL
                     {
                         return GD.WriteToGenericObject(V93, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
 
             }

@@ -144,7 +144,7 @@ namespace FileReadWriterDAL
                     throw new ApplicationException("ERROR: Path to File not found...");
                 }
                 VectorInfo_5_97 prev_V97 = this.GetVector_5_97(out Msg);
-                if ((prev_V97 == null && Helper.IsFileNotExist(Msg)) || (prev_V97 == null && string.IsNullOrWhiteSpace(Msg)) || (prev_V97.CompareTo(V97) > 0))
+                if ((prev_V97 == null && Helper.IsFileNotExist(Msg)) || (prev_V97 == null && string.IsNullOrWhiteSpace(Msg)) || (prev_V97 == null || prev_V97.CompareTo(V97) > 0))
                 {
 
                     System.Type T = null;
@@ -155,6 +155,7 @@ namespace FileReadWriterDAL
                     {
                         return GD.WriteToGenericObject(V97, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
 
             }

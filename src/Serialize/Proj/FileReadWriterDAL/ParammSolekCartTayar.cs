@@ -162,7 +162,7 @@ namespace FileReadWriterDAL
 
                 ParammSolekCartTayarInfo entity = GetParammSolekCartTayar(out Err);
                 if ((entity == null && Helper.IsFileNotExist(Err)) ||
-                   (entity == null && string.IsNullOrWhiteSpace(Err)) || entity.CompareTo(tayar) > 0)
+                   (entity == null && string.IsNullOrWhiteSpace(Err)) || entity == null || entity.CompareTo(tayar) > 0)
               {
 
                     System.Type T = null;
@@ -175,6 +175,7 @@ namespace FileReadWriterDAL
                     {
                         return GD.WriteToGenericObject<ParammSolekCartTayarInfo>(tayar, T, FILE_PATH);
                     }
+                    return false;
                 }
 
             }
@@ -280,7 +281,7 @@ namespace FileReadWriterDAL
             {
                 string err = "";
                 ParammSolekCartTayarInfo entity = GetParammSolekCartTayar(out err);
-                if (entity.CompareTo(tayar) > 0)
+                if (entity == null || entity.CompareTo(tayar) > 0)
                 {
                    
                     if (String.IsNullOrEmpty(FILE_PATH)) return false;
@@ -318,8 +319,7 @@ namespace FileReadWriterDAL
 
                         if (WL != null && WL.Length > 0)
                         {
-                            Helper.WriteDataToFiles(FILE_PATH, WL.ToString(), 1255);
-                            return true;
+                            return Helper.WriteDataToFiles(FILE_PATH, WL.ToString(), 1255);
                         }
 
 

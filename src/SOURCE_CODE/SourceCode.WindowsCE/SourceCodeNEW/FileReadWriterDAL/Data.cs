@@ -182,6 +182,7 @@ namespace FileReadWriterDAL
                     {
                         return gObj.WriteToGenericObject<DataInfo>(d, T, FILE_PATH, "N");
                     }
+                    return false;
                 }
             }
             catch(Exception ex)
