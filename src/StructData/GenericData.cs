@@ -627,8 +627,7 @@ namespace FileReadWriterDAL
                             INDEX_POSITION = (INDEX_POSITION < 0 ? 0 : INDEX_POSITION);
                             for (int el = 0; el < FIELD_ARR.Length; el++)
                             {
-                                if (FieldType.GetElementType() == typeof(string) || FieldType.GetElementType().IsPrimitive)
-                                    FIELD_ARR.SetValue(Serializer.GetEnurableData<object>(Data, INDEX_POSITION, att.Size, FieldType.GetElementType(), att, NEXT_FIELD, IS_TANDEM), el);
+                                FIELD_ARR.SetValue(Serializer.GetEnurableData<object>(Data, INDEX_POSITION, att.Size, FieldType.GetElementType(), att, NEXT_FIELD, IS_TANDEM), el);
                                 INDEX_POSITION += att.Size;
                             }
                             NEXT_FIELD.SetValue(Obj, FIELD_ARR);
