@@ -72,7 +72,7 @@ namespace FileReadWriterDAL
             }
             GenericData gObj = new GenericData();
             Type T = null;
-            Assembly ass = DataAccess.GetAssemblyTypeDataInfo(ref T);
+            DataAccess.GetAssemblyTypeDataInfo(ref T);
             if (string.IsNullOrEmpty(FILE_PATH) || T == null)
             {
                 Err = "File path of file DATA is NULL or empty...";
@@ -176,7 +176,7 @@ namespace FileReadWriterDAL
                 if (dOld.CompareTo(d) > 0)
                 {
                     Type T = null;
-                    Assembly ass = DataAccess.GetAssemblyTypeDataInfo(ref T);
+                    DataAccess.GetAssemblyTypeDataInfo(ref T);
                     GenericData gObj = new GenericData();
                     if (T != null && !string.IsNullOrEmpty(FILE_PATH))
                     {
@@ -201,7 +201,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type T = null;
-                Assembly ass = DataAccess.GetAssemblyTypeDataInfo(ref T);
+                DataAccess.GetAssemblyTypeDataInfo(ref T);
                 GenericData gObj = new GenericData();
                 if (T != null && !string.IsNullOrEmpty(FILE_PATH))
                 {
@@ -226,7 +226,7 @@ namespace FileReadWriterDAL
             GenericData gObj = new GenericData();
             Type T = null;
             DataInfo retVal = null;
-            Assembly ass = DataAccess.GetAssemblyTypeDataInfo(ref T);
+            DataAccess.GetAssemblyTypeDataInfo(ref T);
             if (T == null) return null;
             try
             {
@@ -244,7 +244,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type T = null;
-                Assembly ass = DataAccess.GetAssemblyTypeDataInfo(ref T);
+                DataAccess.GetAssemblyTypeDataInfo(ref T);
                 GenericData gObj = new GenericData();
                 if (T != null)
                 {

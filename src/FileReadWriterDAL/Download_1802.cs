@@ -78,7 +78,7 @@ namespace FileReadWriterDAL
             HeaderDownloadInfo hDownload_1802 = new HeaderDownloadInfo();
             GenericData gObj = new GenericData();
             Type T = null;
-            Assembly ass = DataAccess.GetAssemblyTypeDownload_1802(ref T);
+            DataAccess.GetAssemblyTypeDownload_1802(ref T);
             if (string.IsNullOrEmpty(FILE_PATH) || T == null) return null;
 
             DownloadInfo_1802 rslt = gObj.GET_OBJECT<DownloadInfo_1802>(T, FILE_PATH, out Err);
@@ -129,7 +129,7 @@ namespace FileReadWriterDAL
                     dOld == null || dOld.CompareTo(D1802) > 0)
                 {
                     Type T = null;
-                    Assembly ass = DataAccess.GetAssemblyTypeDownload_1802(ref T);
+                    DataAccess.GetAssemblyTypeDownload_1802(ref T);
                     GenericData gObj = new GenericData();
                     if (T != null && !string.IsNullOrEmpty(FILE_PATH))
                     {
@@ -188,7 +188,7 @@ namespace FileReadWriterDAL
             GenericData gObj = new GenericData();
             Type T = null;
             DownloadInfo_1802 retVal = null;
-            Assembly ass = DataAccess.GetAssemblyTypeDownload_1802(ref T);
+            DataAccess.GetAssemblyTypeDownload_1802(ref T);
             if (T == null) return null;
             try
             {
@@ -212,7 +212,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type T = null;
-                Assembly ass = DataAccess.GetAssemblyTypeDownload_1802(ref T);
+                DataAccess.GetAssemblyTypeDownload_1802(ref T);
                 GenericData gObj = new GenericData();
                 if (T != null)
                 {

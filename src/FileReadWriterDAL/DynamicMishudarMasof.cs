@@ -77,7 +77,7 @@ namespace FileReadWriterDAL
             HeaderInfo header = new HeaderInfo();
             GenericData GD = new GenericData();
             Type MishudarMasofType = null;
-            Assembly MishudarMasofAssemly = DALFactory.DataAccess.CreateDynamicMishudarMasof(ref MishudarMasofType);
+            DALFactory.DataAccess.CreateDynamicMishudarMasof(ref MishudarMasofType);
 
             if (string.IsNullOrEmpty(FILE_PATH) || MishudarMasofType == null)
                 return null;
@@ -160,7 +160,7 @@ namespace FileReadWriterDAL
                 {
 
                     Type MishudarMasofType = null;
-                    Assembly MishudarMasofAssemly = DALFactory.DataAccess.CreateDynamicMishudarMasof(ref MishudarMasofType);
+                    DALFactory.DataAccess.CreateDynamicMishudarMasof(ref MishudarMasofType);
 
                     GenericData GD = new GenericData();
 
@@ -190,7 +190,7 @@ namespace FileReadWriterDAL
 
                 Type MishudarMasofType = null;
                 DynamicMishudarMasofInfo _M_MASOF = null;
-                Assembly MishudarMasofAssembly = DALFactory.DataAccess.CreateDynamicMishudarMasof(ref MishudarMasofType);
+                DALFactory.DataAccess.CreateDynamicMishudarMasof(ref MishudarMasofType);
 
                 if (MishudarMasofType != null)
                 {
@@ -223,7 +223,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type Mishudar_type = null;
-                Assembly Customer_assembly = DALFactory.DataAccess.CreateDynamicMishudarMasof(ref Mishudar_type);
+                DALFactory.DataAccess.CreateDynamicMishudarMasof(ref Mishudar_type);
 
                 GenericData gen = new GenericData();
 

@@ -92,7 +92,7 @@ namespace FileReadWriterDAL
             // Initializing Generic Object to serialize Jenr object from file
             GenericData ser = new GenericData();
             System.Type _type = null;
-           Assembly _ass= DALFactory.DataAccess.GetAssemblyTypeJENRInfo(ref _type);
+           DALFactory.DataAccess.GetAssemblyTypeJENRInfo(ref _type);
             if (string.IsNullOrEmpty(FILE_PATH) || _type == null)
             {
                 Err = "File path of file DATA is NULL or empty...";
@@ -224,7 +224,7 @@ namespace FileReadWriterDAL
                 if (JN.CompareTo(JNI) > 0)
                 {
                     System.Type _type = null;
-                   Assembly _ass= DALFactory.DataAccess.GetAssemblyTypeJENRInfo(ref _type);
+                   DALFactory.DataAccess.GetAssemblyTypeJENRInfo(ref _type);
                     GenericData gser = new GenericData();
                     if (_type != null && !string.IsNullOrEmpty(FILE_PATH))
                     {
@@ -254,7 +254,7 @@ namespace FileReadWriterDAL
                 // Getting type of Jenrinfo from assembly MODEL
                 // Initializing class GenericData
                 System.Type _type = null;
-                Assembly _ass = DALFactory.DataAccess.GetAssemblyTypeJENRInfo(ref _type);
+                DALFactory.DataAccess.GetAssemblyTypeJENRInfo(ref _type);
                 GenericData gser = new GenericData();
 
                 // If the file was selected and type of Jenrinfo was realized
@@ -286,7 +286,7 @@ namespace FileReadWriterDAL
             // Getting type of Jenrinfo from assembly MODEL
             System.Type _type = null;
             ModelInsideData.JENRInfo JN = null;
-            Assembly _ass = DALFactory.DataAccess.GetAssemblyTypeJENRInfo(ref _type);
+            DALFactory.DataAccess.GetAssemblyTypeJENRInfo(ref _type);
             if (_type == null)
                 return null;
             try
@@ -314,7 +314,7 @@ namespace FileReadWriterDAL
             try
             {
                 System.Type _type = null;
-                Assembly _ass = DALFactory.DataAccess.GetAssemblyTypeJENRInfo(ref _type);
+                DALFactory.DataAccess.GetAssemblyTypeJENRInfo(ref _type);
                 GenericData gser = new GenericData();
                 if (_type != null)
                 {

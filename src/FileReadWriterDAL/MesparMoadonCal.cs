@@ -144,7 +144,7 @@ namespace FileReadWriterDAL
 
             Type H_TYPE = null;
 
-            Assembly H_ASS = DataAccess.GetAssemblyTypeMesparMoadonCal(ref H_TYPE);
+            DataAccess.GetAssemblyTypeMesparMoadonCal(ref H_TYPE);
 
             if (string.IsNullOrEmpty(FILE_PATH) || H_TYPE == null)
                 return null;
@@ -236,7 +236,7 @@ namespace FileReadWriterDAL
                     // step 1 : get Types and assembly
                     Type H_TYPE = null;
 
-                    Assembly H_ASS = DataAccess.GetAssemblyTypeMesparMoadonCal(ref H_TYPE);               
+                    DataAccess.GetAssemblyTypeMesparMoadonCal(ref H_TYPE);               
                     
                     GenericData G_DATA = new GenericData();      
 
@@ -277,7 +277,7 @@ namespace FileReadWriterDAL
 
             Model.MesparMoadonCalInfo_3_6_4 G_OBJECT = null;
 
-            Assembly H_ASS = DataAccess.GetAssemblyTypeMesparMoadonCal(ref H_TYPE);
+            DataAccess.GetAssemblyTypeMesparMoadonCal(ref H_TYPE);
 
             if (H_TYPE == null)
                 return null;
@@ -311,7 +311,7 @@ namespace FileReadWriterDAL
             {
                 Type H_TYPE = null;
 
-                Assembly H_ASS = DataAccess.GetAssemblyTypeMesparMoadonCal(ref H_TYPE);
+                DataAccess.GetAssemblyTypeMesparMoadonCal(ref H_TYPE);
 
                 GenericData G_DATA = new GenericData();
 

@@ -98,7 +98,7 @@ namespace FileReadWriterDAL
 
             Type H_TYPE = null;
 
-            Assembly H_ASS = DataAccess.GetAssemblyTypeMoadonLeumiCard(ref H_TYPE);
+            DataAccess.GetAssemblyTypeMoadonLeumiCard(ref H_TYPE);
 
             if (string.IsNullOrEmpty(FILE_PATH) || H_TYPE == null)
                 return null;
@@ -188,7 +188,7 @@ namespace FileReadWriterDAL
                     // step 1 : get Types and assembly
                     Type H_TYPE = null;
 
-                    Assembly H_ASS = DataAccess.GetAssemblyTypeMoadonLeumiCard(ref H_TYPE);
+                    DataAccess.GetAssemblyTypeMoadonLeumiCard(ref H_TYPE);
 
                     GenericData G_DATA = new GenericData();
 
@@ -228,7 +228,7 @@ namespace FileReadWriterDAL
 
             Model.MoadonLeumiCardInfo_3_6_3 G_OBJECT = null;
 
-            Assembly H_ASS = DataAccess.GetAssemblyTypeMoadonLeumiCard(ref H_TYPE);
+            DataAccess.GetAssemblyTypeMoadonLeumiCard(ref H_TYPE);
 
             if (H_TYPE == null)
                 return null;
@@ -266,7 +266,7 @@ namespace FileReadWriterDAL
             {
                 Type H_TYPE = null;
 
-                Assembly H_ASS = DataAccess.GetAssemblyTypeMoadonLeumiCard(ref H_TYPE);
+                DataAccess.GetAssemblyTypeMoadonLeumiCard(ref H_TYPE);
 
                 GenericData G_DATA = new GenericData();
 

@@ -73,7 +73,7 @@ namespace FileReadWriterDAL
             Type H_TYPE = null;
 
             // initilaize the Type data
-            Assembly H_ASS = DataAccess.GetAssemblyTypeMuadonIsracart(ref H_TYPE);
+            DataAccess.GetAssemblyTypeMuadonIsracart(ref H_TYPE);
 
             // odd place to test if to proceed
             if (String.IsNullOrEmpty(FILE_PATH) || H_TYPE == null)
@@ -152,7 +152,7 @@ namespace FileReadWriterDAL
                 {
                     Type H_TYPE = null;
                     // initilaize the Type data
-                    Assembly H_ASS = DataAccess.GetAssemblyTypeMuadonIsracart(ref H_TYPE);
+                    DataAccess.GetAssemblyTypeMuadonIsracart(ref H_TYPE);
 
                     //Generic Data Object
                     GenericData g = new GenericData();
@@ -185,7 +185,7 @@ namespace FileReadWriterDAL
             MuadonIsracartInfo_3_6_1 mlc_info = null;
 
             // initilaize the Type data
-            Assembly H_ASS = DataAccess.GetAssemblyTypeMuadonIsracart(ref H_TYPE);
+            DataAccess.GetAssemblyTypeMuadonIsracart(ref H_TYPE);
 
             if (H_TYPE == null)
                 return null;
@@ -213,7 +213,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type t = null;
-                Assembly ass = DataAccess.GetAssemblyTypeMuadonIsracart(ref t);
+                DataAccess.GetAssemblyTypeMuadonIsracart(ref t);
                 GenericData genData = new GenericData();
                 if (t != null)
                 {

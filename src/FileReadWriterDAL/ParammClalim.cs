@@ -77,7 +77,7 @@ namespace FileReadWriterDAL
 
             Type H_TYPE = null;
             // initilaize the Type data
-            Assembly H_ASS = DataAccess.GetAssemblyTypeParammClalim(ref H_TYPE);
+            DataAccess.GetAssemblyTypeParammClalim(ref H_TYPE);
 
             // odd place to test if to proceed
             if (String.IsNullOrEmpty(FILE_PATH) || H_TYPE == null)
@@ -156,7 +156,7 @@ namespace FileReadWriterDAL
                 {
                     Type H_TYPE = null;
                     // initilaize the Type data
-                    Assembly H_ASS = DataAccess.GetAssemblyTypeParammClalim(ref H_TYPE);
+                    DataAccess.GetAssemblyTypeParammClalim(ref H_TYPE);
 
                     //Generic Data Object
                     GenericData g = new GenericData();
@@ -213,7 +213,7 @@ namespace FileReadWriterDAL
             ParammClalimInfo mlc_info = null;
 
             // initilaize the Type data
-            Assembly H_ASS = DataAccess.GetAssemblyTypeParammClalim(ref H_TYPE);
+            DataAccess.GetAssemblyTypeParammClalim(ref H_TYPE);
 
             if (H_TYPE == null)
                 return null;
@@ -241,7 +241,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type t = null;
-                Assembly ass = DataAccess.GetAssemblyTypeParammClalim(ref t);
+                DataAccess.GetAssemblyTypeParammClalim(ref t);
                 GenericData genData = new GenericData();
                 if (t != null)
                 {

@@ -84,7 +84,7 @@ namespace FileReadWriterDAL
 
             System.Type T = null;
 
-            System.Reflection.Assembly ASS = DataAccess.GetAssemblyTypeParammSolekCartTayar(out T);
+            DataAccess.GetAssemblyTypeParammSolekCartTayar(out T);
 
             if (string.IsNullOrEmpty(FILE_PATH) || T == null) return null;
 
@@ -167,7 +167,7 @@ namespace FileReadWriterDAL
 
                     System.Type T = null;
 
-                    System.Reflection.Assembly ASS = DataAccess.GetAssemblyTypeParammSolekCartTayar(out T);
+                    DataAccess.GetAssemblyTypeParammSolekCartTayar(out T);
 
                     GenericData GD = new GenericData();
 
@@ -226,7 +226,7 @@ namespace FileReadWriterDAL
 
 			Type T = null;
 			ParammSolekCartTayarInfo tayar=null;
-			var ASS = DataAccess.GetAssemblyTypeParammSolekCartTayar(out T);
+			DataAccess.GetAssemblyTypeParammSolekCartTayar(out T);
 
 			if (T == null) return null;
 
@@ -256,7 +256,7 @@ namespace FileReadWriterDAL
 			try
 			{
 				System.Type T = null;
-				var ASS = DataAccess.GetAssemblyTypeParammSolekCartTayar(out T);
+				DataAccess.GetAssemblyTypeParammSolekCartTayar(out T);
 				GenericData GD = new GenericData();
 
 				if (T != null)

@@ -58,7 +58,7 @@ namespace FileReadWriterDAL
 
             GenericData gData = new GenericData();
             System.Type type = null;
-            System.Reflection.Assembly ass = DALFactory.DataAccess.GetAssemblyTypeStartInfo(ref type);
+            DALFactory.DataAccess.GetAssemblyTypeStartInfo(ref type);
             ModelInsideData.StartInfo _Start = null;
             if (string.IsNullOrEmpty(FILE_PATH) || type == null)
             {
@@ -160,7 +160,7 @@ namespace FileReadWriterDAL
             ModelInsideData.StartInfo _StartInfo = null;
             GenericData gData = new GenericData();
             System.Type type = null;
-            System.Reflection.Assembly ass = DALFactory.DataAccess.GetAssemblyTypeStartInfo(ref type);
+            DALFactory.DataAccess.GetAssemblyTypeStartInfo(ref type);
             if (type == null)
                 return null;
 
@@ -180,7 +180,7 @@ namespace FileReadWriterDAL
             try
             {
                 System.Type type = null;
-                System.Reflection.Assembly ass = DALFactory.DataAccess.GetAssemblyTypeStartInfo(ref type);
+                DALFactory.DataAccess.GetAssemblyTypeStartInfo(ref type);
                 GenericData gData = new GenericData();
                 if (type != null)
                 {

@@ -59,7 +59,7 @@ namespace FileReadWriterDAL
             GenericData gData = new GenericData();
             System.Type type = null;
 
-            System.Reflection.Assembly ass = DALFactory.DataAccess.GetAssemblyTypeTecrotCartPL(ref type);
+            DALFactory.DataAccess.GetAssemblyTypeTecrotCartPL(ref type);
             if (string.IsNullOrEmpty(FILE_PATH) || type == null) return null;
 
             Model.TecrotCartPLInfo_4_1 t_cart = gData.GET_OBJECT<Model.TecrotCartPLInfo_4_1>(type, FILE_PATH, out Err);
@@ -127,7 +127,7 @@ namespace FileReadWriterDAL
                 {
                     System.Type type = null;
                     
-                    System.Reflection.Assembly ass = DALFactory.DataAccess.GetAssemblyTypeTecrotCartPL(ref type);
+                    DALFactory.DataAccess.GetAssemblyTypeTecrotCartPL(ref type);
                     GenericData gData = new GenericData();
                     if (type != null && !string.IsNullOrEmpty(FILE_PATH))
                     {
@@ -155,7 +155,7 @@ namespace FileReadWriterDAL
                 GenericData gData = new GenericData();
                 System.Type type = null;
                 Model.TecrotCartPLInfo_4_1 t_cart = null;
-                System.Reflection.Assembly ass = DALFactory.DataAccess.GetAssemblyTypeTecrotCartPL(ref type);
+                DALFactory.DataAccess.GetAssemblyTypeTecrotCartPL(ref type);
                 if (type == null) 
                     return null;
                 try
@@ -182,7 +182,7 @@ namespace FileReadWriterDAL
             try
             {
                 System.Type type = null;
-                System.Reflection.Assembly ass = DALFactory.DataAccess.GetAssemblyTypeTecrotCartPL(ref type);
+                DALFactory.DataAccess.GetAssemblyTypeTecrotCartPL(ref type);
                 GenericData gData = new GenericData();
                 if (type != null)
                 {

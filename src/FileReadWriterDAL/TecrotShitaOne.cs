@@ -63,7 +63,7 @@ namespace FileReadWriterDAL
             var D = new Model.HeaderInfo();
             GenericData _GenData = new GenericData();
             Type H_TYPE = null;
-            var ASSEMBLY = DALFactory.DataAccess.GetAssemblyTypeTecrotShitaOne(ref H_TYPE);
+            DALFactory.DataAccess.GetAssemblyTypeTecrotShitaOne(ref H_TYPE);
             if (string.IsNullOrEmpty(FILE_PATH) || H_TYPE == null)
                 return null;
             var TSOINFO = _GenData.GET_OBJECT<Model.TecrotShitaOneInfo_4_3>(H_TYPE, FILE_PATH, out Err);
@@ -127,7 +127,7 @@ namespace FileReadWriterDAL
                 if (EXT == null && Helper.IsFileNotExist(Err) || EXT == null && string.IsNullOrWhiteSpace(Err) ||EXT == null || EXT.CompareTo(T_ONE) > 0 )
                 {
                     Type H_TYPE = null;
-                    var ASSEMBLY = DALFactory.DataAccess.GetAssemblyTypeTecrotShitaOne(ref H_TYPE);
+                    DALFactory.DataAccess.GetAssemblyTypeTecrotShitaOne(ref H_TYPE);
                     GenericData _GenData = new GenericData();
                     if (H_TYPE != null && !string.IsNullOrEmpty(FILE_PATH))
                         return _GenData.WriteToGenericObject(T_ONE, H_TYPE, FILE_PATH, "N");
@@ -150,7 +150,7 @@ namespace FileReadWriterDAL
             GenericData _GenData = new GenericData();
             Type H_TYPE = null;
             Model.TecrotShitaOneInfo_4_3 TSOINFOIN = null;
-            var ASSEMBLY = DALFactory.DataAccess.GetAssemblyTypeTecrotShitaOne(ref H_TYPE);
+            DALFactory.DataAccess.GetAssemblyTypeTecrotShitaOne(ref H_TYPE);
             if (H_TYPE == null)
                 return null;
             try
@@ -174,7 +174,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type H_TYPE = null;
-                var ASSEMBLY = DALFactory.DataAccess.GetAssemblyTypeTecrotShitaOne(ref H_TYPE);
+                DALFactory.DataAccess.GetAssemblyTypeTecrotShitaOne(ref H_TYPE);
                 GenericData _GenData = new GenericData();
                 if (H_TYPE != null)
                 {

@@ -85,7 +85,7 @@ namespace FileReadWriterDAL
 
             GenericData genericData = new GenericData();
             Type GenericType = null;
-            Assembly GenericAssembly = DALFactory.DataAccess.GetAssemblyTypeTecrotShitaZero(ref GenericType);
+            DALFactory.DataAccess.GetAssemblyTypeTecrotShitaZero(ref GenericType);
             if (string.IsNullOrEmpty(FILE_PATH) || GenericType == null) return null;
             TecrotShitaZeroInfo_4_2 data = genericData.GET_OBJECT<TecrotShitaZeroInfo_4_2>(GenericType, FILE_PATH, out Err);
             if (data != null && header != null)
@@ -165,7 +165,7 @@ namespace FileReadWriterDAL
                     || firstData == null || firstData.CompareTo(t_zero) > 0)
                 {
                     Type GenericType = null;
-                    Assembly GenericAssembly = DALFactory.DataAccess.GetAssemblyTypeTecrotShitaZero(ref GenericType);
+                    DALFactory.DataAccess.GetAssemblyTypeTecrotShitaZero(ref GenericType);
                     GenericData genericData = new GenericData();
                     if (GenericType != null && !string.IsNullOrEmpty(FILE_PATH))
                     {
@@ -196,7 +196,7 @@ namespace FileReadWriterDAL
             GenericData genericData = new GenericData();
             Type GenericType = null;
             TecrotShitaZeroInfo_4_2 data = null;
-            Assembly GenericAssembly = DALFactory.DataAccess.GetAssemblyTypeTecrotShitaZero(ref GenericType);
+            DALFactory.DataAccess.GetAssemblyTypeTecrotShitaZero(ref GenericType);
             if (GenericType == null) return null;
             try
             {
@@ -223,7 +223,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type GenericType = null;
-                Assembly GenericAssembly = DALFactory.DataAccess.GetAssemblyTypeTecrotShitaZero(ref GenericType);
+                DALFactory.DataAccess.GetAssemblyTypeTecrotShitaZero(ref GenericType);
                 GenericData genericData = new GenericData();
                 if (GenericType != null)
                 {

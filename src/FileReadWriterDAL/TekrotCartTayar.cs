@@ -95,7 +95,7 @@ namespace FileReadWriterDAL
             HeaderInfo H = new HeaderInfo();
             GenericData V = new GenericData();
             Type T = null;
-            Assembly A = DataAccess.GetAssemblyTypeTekrotCartTayar(ref T);
+            DataAccess.GetAssemblyTypeTekrotCartTayar(ref T);
             if (String.IsNullOrEmpty(FILE_PATH) || T == null)
                 return null;
 
@@ -183,7 +183,7 @@ namespace FileReadWriterDAL
                 if ((GetTect == null && Helper.IsFileNotExist(Err)) || (GetTect == null && String.IsNullOrWhiteSpace(Err)) || GetTect == null || GetTect.CompareTo(T_TAYAR) > 0)
                 {
                     Type T = null;
-                    Assembly A = DataAccess.GetAssemblyTypeTekrotCartTayar(ref T);
+                    DataAccess.GetAssemblyTypeTekrotCartTayar(ref T);
                     GenericData V = new GenericData();
                     if (T != null && !String.IsNullOrEmpty(FILE_PATH))
                     {
@@ -215,7 +215,7 @@ namespace FileReadWriterDAL
             GenericData V = new GenericData();
             Type T = null;
             TekrotCartTayarInfo_4_4 TA = null;
-            Assembly A = DataAccess.GetAssemblyTypeTekrotCartTayar(ref T);
+            DataAccess.GetAssemblyTypeTekrotCartTayar(ref T);
             if (T == null)
                 return null;
 
@@ -247,7 +247,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type T = null;
-                Assembly A = DataAccess.GetAssemblyTypeTekrotCartTayar(ref T);
+                DataAccess.GetAssemblyTypeTekrotCartTayar(ref T);
                 GenericData V = new GenericData();
                 if (T != null)
                 {

@@ -75,7 +75,7 @@ namespace FileReadWriterDAL
             GenericData V = new GenericData();
             Type T = null;
 
-            System.Reflection.Assembly A = DataAccess.GetAssemblyTypeTkefimCal_6_2(ref T);
+            DataAccess.GetAssemblyTypeTkefimCal_6_2(ref T);
             if (String.IsNullOrEmpty(FILE_PATH) || T == null)
                 return null;
 
@@ -157,7 +157,7 @@ namespace FileReadWriterDAL
                 if ((GetTect == null && Helper.IsFileNotExist(Err)) || (GetTect == null && String.IsNullOrWhiteSpace(Err)) || GetTect == null || GetTect.CompareTo(TCI) > 0)
                 {
                     Type T = null;
-                    System.Reflection.Assembly A = DataAccess.GetAssemblyTypeTkefimCal_6_2(ref T);
+                    DataAccess.GetAssemblyTypeTkefimCal_6_2(ref T);
                     GenericData V = new GenericData();
                     if (T != null && !String.IsNullOrEmpty(FILE_PATH))
                     {
@@ -189,7 +189,7 @@ namespace FileReadWriterDAL
             GenericData V = new GenericData();
             Type T = null;
             TkefimCalInfo_6_2 TC = null;
-            System.Reflection.Assembly A = DataAccess.GetAssemblyTypeTkefimCal_6_2(ref T);
+            DataAccess.GetAssemblyTypeTkefimCal_6_2(ref T);
             if (T == null)
                 return null;
 
@@ -220,7 +220,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type T = null;
-                System.Reflection.Assembly A = DataAccess.GetAssemblyTypeTkefimCal_6_2(ref T);
+                DataAccess.GetAssemblyTypeTkefimCal_6_2(ref T);
                 GenericData V = new GenericData();
                 if (T != null)
                 {

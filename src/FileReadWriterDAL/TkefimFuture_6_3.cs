@@ -128,7 +128,7 @@ namespace FileReadWriterDAL
                 GenericData g = new GenericData();
 
                 Type requeiredType = null;
-                var q = DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requeiredType);
+                DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requeiredType);
                 if (string.IsNullOrEmpty(this.FILE_PATH) || requeiredType == null) return null;
                 else
                 {
@@ -209,7 +209,7 @@ namespace FileReadWriterDAL
                 if (FromFile == null && PRUtility.Helper.IsFileNotExist(Err) || FromFile == null && string.IsNullOrWhiteSpace(Err) || FromFile == null || FromFile.CompareTo(TFI) > 0)
                 {
                     Type requeiredType = null;
-                    var q = DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requeiredType);
+                    DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requeiredType);
 
                     GenericData g = new GenericData();
                     if (requeiredType != null && (!string.IsNullOrEmpty(this.FILE_PATH)))
@@ -234,7 +234,7 @@ namespace FileReadWriterDAL
             GenericData g = new GenericData();
             Type requeiredType = null;
             TkefimFutureInfo_6_3 t = null;
-            var q = DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requeiredType);
+            DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requeiredType);
             if (requeiredType == null) return null;
             try
             {
@@ -261,7 +261,7 @@ namespace FileReadWriterDAL
             {
                 Type requeiredType = null;
 
-                var q = DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requeiredType);
+                DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requeiredType);
 
                 GenericData g = new GenericData();
                 if (requeiredType != null)

@@ -65,7 +65,7 @@ namespace FileReadWriterDAL
                 GenericData g = new GenericData();
 
                 Type requeiredType = null;
-                var q = DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requeiredType);
+                DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requeiredType);
                 if (string.IsNullOrEmpty(this.FILE_PATH) || requeiredType == null) return null;
                 else
                 {
@@ -145,7 +145,7 @@ namespace FileReadWriterDAL
                 if (FromFile == null && PRUtility.Helper.IsFileNotExist(Err) || FromFile == null && string.IsNullOrWhiteSpace(Err) || FromFile == null || FromFile.CompareTo(TII) > 0)
                 {
                     Type requeiredType = null;
-                    var q = DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requeiredType);
+                    DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requeiredType);
 
                     GenericData g = new GenericData();
                     if (requeiredType != null && (!string.IsNullOrEmpty(this.FILE_PATH)))
@@ -170,7 +170,7 @@ namespace FileReadWriterDAL
             GenericData g = new GenericData();
             Type requeiredType = null;
             TkefimIsraInfo_6_1 t = null;
-            var q = DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requeiredType);
+            DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requeiredType);
             if (requeiredType == null) return null;
             try
             {
@@ -197,7 +197,7 @@ namespace FileReadWriterDAL
             {
                 Type requeiredType = null;
 
-                var q = DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requeiredType);
+                DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requeiredType);
 
                 GenericData g = new GenericData();
                 if (requeiredType != null)

@@ -147,7 +147,7 @@ namespace FileReadWriterDAL
 
             GenericData generic = new GenericData();
             Type H_TYPE = null;
-            Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVectorInfo1(ref H_TYPE); ;
+            DALFactory.DataAccess.GetAssemblyTypeVectorInfo1(ref H_TYPE); ;
 
 
 
@@ -291,7 +291,7 @@ namespace FileReadWriterDAL
                 {
 
                     Type H_TYPE = null;
-                    Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVectorInfo1(ref H_TYPE);
+                    DALFactory.DataAccess.GetAssemblyTypeVectorInfo1(ref H_TYPE);
 
                     GenericData generic = new GenericData();
 
@@ -422,7 +422,7 @@ namespace FileReadWriterDAL
             Type H_TYPE = null;
             VectorInfo1 V1 = null;
 
-            Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVectorInfo1(ref H_TYPE);
+            DALFactory.DataAccess.GetAssemblyTypeVectorInfo1(ref H_TYPE);
 
             if (H_TYPE == null) return null;
 
@@ -473,7 +473,7 @@ namespace FileReadWriterDAL
 
 
 
-                Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVectorInfo1(ref H_TYPE);
+                DALFactory.DataAccess.GetAssemblyTypeVectorInfo1(ref H_TYPE);
 
                 GenericData generic = new GenericData();
 

@@ -113,7 +113,7 @@ namespace FileReadWriterDAL
             GenericData Generic = new GenericData();
             Type H_TYPE = null;
 
-            Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVector11(ref H_TYPE);
+            DALFactory.DataAccess.GetAssemblyTypeVector11(ref H_TYPE);
 
 
             if ((String.IsNullOrEmpty(FILE_PATH)) || (H_TYPE == null)) return null;
@@ -244,7 +244,7 @@ namespace FileReadWriterDAL
                 {
 
                     Type H_TYPE = null;
-                    Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVector11(ref H_TYPE);
+                    DALFactory.DataAccess.GetAssemblyTypeVector11(ref H_TYPE);
                     GenericData Generic = new GenericData();
 
                     // set the H.CRC_STATUS="N" so that it forces the write method to re-calculate CRC and update file
@@ -293,7 +293,7 @@ namespace FileReadWriterDAL
             Type H_TYPE = null;
             VectorInfo_5_11 V11 = null;
 
-            Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVector11(ref H_TYPE);
+            DALFactory.DataAccess.GetAssemblyTypeVector11(ref H_TYPE);
 
             if (H_TYPE == null) return null;
 
@@ -349,7 +349,7 @@ namespace FileReadWriterDAL
 
 
 
-                Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVector11(ref H_TYPE);
+                DALFactory.DataAccess.GetAssemblyTypeVector11(ref H_TYPE);
 
                 GenericData Generic = new GenericData();
 

@@ -126,7 +126,7 @@ namespace FileReadWriterDAL
             GenericData Generic = new GenericData();
             Type H_TYPE = null;
 
-            Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVector12(ref H_TYPE);
+            DALFactory.DataAccess.GetAssemblyTypeVector12(ref H_TYPE);
 
 
             if ((String.IsNullOrEmpty(FILE_PATH)) || (H_TYPE == null)) return null;
@@ -265,7 +265,7 @@ namespace FileReadWriterDAL
                 {
 
                     Type H_TYPE = null;
-                    Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVector12(ref H_TYPE);
+                    DALFactory.DataAccess.GetAssemblyTypeVector12(ref H_TYPE);
                     GenericData Generic = new GenericData();
 
                     // set the H.CRC_STATUS="N" so that it forces the write method to re-calculate CRC and update file
@@ -317,7 +317,7 @@ namespace FileReadWriterDAL
             Type H_TYPE = null;
             VectorInfo_5_12 V12 = null;
 
-            Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVector12(ref H_TYPE);
+            DALFactory.DataAccess.GetAssemblyTypeVector12(ref H_TYPE);
 
             if (H_TYPE == null) return null;
 
@@ -371,7 +371,7 @@ namespace FileReadWriterDAL
 
 
 
-                Assembly ASS = DALFactory.DataAccess.GetAssemblyTypeVector12(ref H_TYPE);
+                DALFactory.DataAccess.GetAssemblyTypeVector12(ref H_TYPE);
 
                 GenericData Generic = new GenericData();
 

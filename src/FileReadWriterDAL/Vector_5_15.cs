@@ -56,7 +56,7 @@ namespace FileReadWriterDAL
             Model.HeaderInfo hdr = new Model.HeaderInfo();
             GenericData G = new GenericData();
             Type T = null;
-            var c = DALFactory.DataAccess.GetAssemblyTypeVector15(ref T);
+            DALFactory.DataAccess.GetAssemblyTypeVector15(ref T);
            
             if(string.IsNullOrEmpty(FILE_PATH) || T == null ) return null;
             Model.VectorInfo_5_15 V=G.GET_OBJECT<Model.VectorInfo_5_15>(T,FILE_PATH,out Err);
@@ -129,7 +129,7 @@ namespace FileReadWriterDAL
                     || V15_READ == null || V15_READ.CompareTo(V15) > 0)
                 {
                     Type T = null;
-                    var c = DALFactory.DataAccess.GetAssemblyTypeVector15(ref T);
+                    DALFactory.DataAccess.GetAssemblyTypeVector15(ref T);
                     GenericData G = new GenericData();
 
                     if (T != null && !string.IsNullOrEmpty(FILE_PATH))
@@ -166,7 +166,7 @@ namespace FileReadWriterDAL
             GenericData G = new GenericData();
             Type T = null;           
             Model.VectorInfo_5_15 V=null;
-            var c = DALFactory.DataAccess.GetAssemblyTypeVector15(ref T);
+            DALFactory.DataAccess.GetAssemblyTypeVector15(ref T);
             if (T == null) return null;
             try
             {
@@ -197,7 +197,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type T = null;
-                var c = DALFactory.DataAccess.GetAssemblyTypeVector15(ref T);
+                DALFactory.DataAccess.GetAssemblyTypeVector15(ref T);
                 GenericData G = new GenericData();
 
                 if (T != null)

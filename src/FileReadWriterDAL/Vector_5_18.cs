@@ -58,7 +58,7 @@ namespace FileReadWriterDAL
             Model.HeaderInfo hdr = new Model.HeaderInfo();
             GenericData G = new GenericData();
             Type T = null;
-            var c = DALFactory.DataAccess.GetAssemblyTypeVector18(ref T);
+            DALFactory.DataAccess.GetAssemblyTypeVector18(ref T);
           
             if (string.IsNullOrEmpty(FILE_PATH) || T == null) return null;  
             Model.VectorInfo_5_18 V=  G.GET_OBJECT<Model.VectorInfo_5_18>(T, FILE_PATH, out Err);
@@ -144,7 +144,7 @@ namespace FileReadWriterDAL
                     ||  V18_READ == null || V18_READ.CompareTo(V18) > 0)
                 {
                     Type T = null;
-                    var c = DALFactory.DataAccess.GetAssemblyTypeVector18(ref T);
+                    DALFactory.DataAccess.GetAssemblyTypeVector18(ref T);
                     GenericData G = new GenericData();
 
                     if (T != null && !string.IsNullOrEmpty(FILE_PATH))
@@ -177,7 +177,7 @@ namespace FileReadWriterDAL
             GenericData G = new GenericData();
             Type T = null;
             Model.VectorInfo_5_18 V = null;
-            var c = DALFactory.DataAccess.GetAssemblyTypeVector18(ref T);
+            DALFactory.DataAccess.GetAssemblyTypeVector18(ref T);
 
             if (T == null) return null;
             try
@@ -208,7 +208,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type T = null;
-                var c = DALFactory.DataAccess.GetAssemblyTypeVector18(ref T);
+                DALFactory.DataAccess.GetAssemblyTypeVector18(ref T);
                 GenericData G = new GenericData();
 
                 if (T != null)

@@ -59,7 +59,7 @@ namespace FileReadWriterDAL
             Model.HeaderInfo hdr = new Model.HeaderInfo();
             GenericData G = new GenericData();
             Type T = null;
-            var c = DALFactory.DataAccess.GetAssemblyTypeVector31(ref T);
+            DALFactory.DataAccess.GetAssemblyTypeVector31(ref T);
            
             if (string.IsNullOrEmpty(FILE_PATH) || T == null) return null;
             Model.VectorInfo_5_31 V = G.GET_OBJECT<Model.VectorInfo_5_31>(T, FILE_PATH,out Err);
@@ -145,7 +145,7 @@ namespace FileReadWriterDAL
                     ||  V31_READ == null || V31_READ.CompareTo(V31) > 0)
                 {
                     Type T = null;
-                    var c = DALFactory.DataAccess.GetAssemblyTypeVector31(ref T);
+                    DALFactory.DataAccess.GetAssemblyTypeVector31(ref T);
                     GenericData G = new GenericData();
 
                     if (T != null && !string.IsNullOrEmpty(FILE_PATH))
@@ -178,7 +178,7 @@ namespace FileReadWriterDAL
             GenericData G = new GenericData();
             Type T = null;
             Model.VectorInfo_5_31 V = null;
-            var c = DALFactory.DataAccess.GetAssemblyTypeVector31(ref T);
+            DALFactory.DataAccess.GetAssemblyTypeVector31(ref T);
            
             if (T == null) return null;
             try
@@ -210,7 +210,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type T = null;
-                var c = DALFactory.DataAccess.GetAssemblyTypeVector31(ref T);
+                DALFactory.DataAccess.GetAssemblyTypeVector31(ref T);
                 GenericData G = new GenericData();
 
                 if (T != null)

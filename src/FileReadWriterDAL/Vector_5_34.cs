@@ -57,7 +57,7 @@ namespace FileReadWriterDAL
             Model.HeaderInfo hdr = new Model.HeaderInfo();
             GenericData G = new GenericData();
             Type T = null;
-            var c = DALFactory.DataAccess.GetAssemblyTypeVector34(ref T);
+            DALFactory.DataAccess.GetAssemblyTypeVector34(ref T);
             
             if (string.IsNullOrEmpty(FILE_PATH) || T == null) return null;  
 
@@ -146,7 +146,7 @@ namespace FileReadWriterDAL
                     || V34_READ == null || V34_READ.CompareTo(V34) > 0)
                 {
                     Type T = null;
-                    var c = DALFactory.DataAccess.GetAssemblyTypeVector34(ref T);
+                    DALFactory.DataAccess.GetAssemblyTypeVector34(ref T);
                     GenericData G = new GenericData();
 
                     if (T != null && !string.IsNullOrEmpty(FILE_PATH))
@@ -179,7 +179,7 @@ namespace FileReadWriterDAL
             GenericData G = new GenericData();
             Type T = null;          
             Model.VectorInfo_5_34 V = null;
-            var c = DALFactory.DataAccess.GetAssemblyTypeVector34(ref T);
+            DALFactory.DataAccess.GetAssemblyTypeVector34(ref T);
 
             if (T == null) return null;
             try
@@ -211,7 +211,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type T = null;
-                var c = DALFactory.DataAccess.GetAssemblyTypeVector34(ref T);
+                DALFactory.DataAccess.GetAssemblyTypeVector34(ref T);
                 GenericData G = new GenericData();
 
                 if (T != null)

@@ -61,7 +61,7 @@ namespace FileReadWriterDAL
 			HeaderInfo H = new HeaderInfo();
 			GenericData GD = new GenericData();
 			Type V_TYPE = null;
-			System.Reflection.Assembly V_ASS = DataAccess.GetAssemblyTypeVector4(ref V_TYPE);
+			DataAccess.GetAssemblyTypeVector4(ref V_TYPE);
 			if (String.IsNullOrEmpty(FILE_PATH) || V_TYPE == null)
 				return null;
 			VectorInfo_5_4 V4 = GD.GET_OBJECT<VectorInfo_5_4>(V_TYPE, FILE_PATH, out Err);
@@ -122,7 +122,7 @@ namespace FileReadWriterDAL
 					(DB_DATA == null && String.IsNullOrWhiteSpace(Err)) || DB_DATA == null || DB_DATA.CompareTo(V4) > 0)
 				{
 					Type V_TYPE = null;
-					Assembly V_ASS = DataAccess.GetAssemblyTypeVector4(ref V_TYPE);
+					DataAccess.GetAssemblyTypeVector4(ref V_TYPE);
 					GenericData GD = new GenericData();
 					if (V_TYPE != null && !String.IsNullOrEmpty(FILE_PATH))
 					{
@@ -143,7 +143,7 @@ namespace FileReadWriterDAL
 			GenericData GD = new GenericData();
 			Type V_TYPE = null;
 			VectorInfo_5_4 V4 = null; ;
-			Assembly V_ASS = DataAccess.GetAssemblyTypeVector4(ref V_TYPE);
+			DataAccess.GetAssemblyTypeVector4(ref V_TYPE);
 			if (V_TYPE == null)
 				return null;
 			try
@@ -164,7 +164,7 @@ namespace FileReadWriterDAL
 			try
 			{
 				Type V_TYPE = null;
-				Assembly V_ASS = DataAccess.GetAssemblyTypeVector4(ref V_TYPE);
+				DataAccess.GetAssemblyTypeVector4(ref V_TYPE);
 				GenericData GD = new GenericData();
 				if (V_TYPE != null)
 				{

@@ -65,7 +65,7 @@ namespace FileReadWriterDAL
             HeaderInfo head = new HeaderInfo();
             GenericData gd = new GenericData();
             Type type = null;
-            Assembly assembly = DataAccess.GetAssemblyTypeVector41(ref type);
+            DataAccess.GetAssemblyTypeVector41(ref type);
             if (string.IsNullOrEmpty(FILE_PATH) || type == null)
                 return null;
 
@@ -145,7 +145,7 @@ namespace FileReadWriterDAL
                 if (db == null && Helper.IsFileNotExist(Err) || db == null && string.IsNullOrWhiteSpace(Err) || db == null || db.CompareTo(V41) > 0)
                 {
                     Type type = null;
-                    Assembly assembly = DataAccess.GetAssemblyTypeVector41(ref type);
+                    DataAccess.GetAssemblyTypeVector41(ref type);
                     GenericData gdVector = new GenericData();
                     if (type != null && !string.IsNullOrEmpty(FILE_PATH))
                     {
@@ -172,7 +172,7 @@ namespace FileReadWriterDAL
             GenericData gd = new GenericData();
             Type type = null;
             VectorInfo_5_41 v41 = null;
-            Assembly assembly = DataAccess.GetAssemblyTypeVector41(ref type);
+            DataAccess.GetAssemblyTypeVector41(ref type);
 
             if (type == null)
                 return null;
@@ -199,7 +199,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type type = null;
-                Assembly assembly = DataAccess.GetAssemblyTypeVector41(ref type);
+                DataAccess.GetAssemblyTypeVector41(ref type);
                 GenericData gdVector = new GenericData();
                 if (type != null)
                 {

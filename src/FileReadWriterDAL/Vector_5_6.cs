@@ -75,7 +75,7 @@ namespace FileReadWriterDAL
                 GenericData genericData = new GenericData();
 
                 Type T = null;
-                Assembly ASS = DataAccess.GetAssemblyTypeVector6(ref T);
+                DataAccess.GetAssemblyTypeVector6(ref T);
                 if (String.IsNullOrEmpty(FILE_PATH) || T == null) return null;
                 VectorInfo_5_6 V = genericData.GET_OBJECT<VectorInfo_5_6>(T, FILE_PATH, out Err);
 
@@ -182,7 +182,7 @@ namespace FileReadWriterDAL
                 if ((tmp == null && Helper.IsFileNotExist(Err)) || (tmp == null && string.IsNullOrWhiteSpace(Err)) || tmp == null || tmp.CompareTo(V6) > 0)
                 {
                     Type T = null;
-                    System.Reflection.Assembly ASS = DataAccess.GetAssemblyTypeVector6(ref T);
+                    DataAccess.GetAssemblyTypeVector6(ref T);
 
                     GenericData genericData = new GenericData();
                     if (T != null && !String.IsNullOrEmpty(FILE_PATH))
@@ -212,7 +212,7 @@ namespace FileReadWriterDAL
             GenericData genericData = new GenericData();
             Type T = null;
             VectorInfo_5_6 V6 = null;
-            Assembly ASS = DataAccess.GetAssemblyTypeVector6(ref T);
+            DataAccess.GetAssemblyTypeVector6(ref T);
             if (T == null) return null;
             try
             {
@@ -243,7 +243,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type T = null;
-                System.Reflection.Assembly ASS = DataAccess.GetAssemblyTypeVector6(ref T);
+                DataAccess.GetAssemblyTypeVector6(ref T);
 
                 GenericData genericData = new GenericData();
                 if (T != null)
@@ -271,7 +271,7 @@ namespace FileReadWriterDAL
                 if (check == null || check.CompareTo(V6) > 0)
                 {
                     Type T = null;
-                    System.Reflection.Assembly ASS = DataAccess.GetAssemblyTypeVector6(ref T);
+                    DataAccess.GetAssemblyTypeVector6(ref T);
                     GenericData genericData = new GenericData();
                     if (T != null && !String.IsNullOrEmpty(FILE_PATH))
                     {

@@ -61,7 +61,7 @@ namespace FileReadWriterDAL
             HeaderInfo HEADER = new HeaderInfo();
             GenericData gd = new GenericData();
             Type T = null;
-            System.Reflection.Assembly t = DataAccess.GetAssemblyTypeVector81(ref T);
+            DataAccess.GetAssemblyTypeVector81(ref T);
             if (string.IsNullOrEmpty(FILE_PATH) || T == null)
                 return null;
             VectorInfo_5_81 data = gd.GET_OBJECT<VectorInfo_5_81>(T, FILE_PATH, out Err);
@@ -131,7 +131,7 @@ namespace FileReadWriterDAL
                 if (DATA == null && PRUtility.Helper.IsFileNotExist(ERR) || DATA == null && string.IsNullOrWhiteSpace(ERR) || DATA == null || DATA.CompareTo(V81) > 0)
                 {
                     Type T = null;
-                    System.Reflection.Assembly t = DataAccess.GetAssemblyTypeVector81(ref T);
+                    DataAccess.GetAssemblyTypeVector81(ref T);
                     GenericData gd = new GenericData();
                     if (T != null && !string.IsNullOrEmpty(FILE_PATH))
                     {
@@ -155,7 +155,7 @@ namespace FileReadWriterDAL
             GenericData gd = new GenericData();
             Type T = null;
             VectorInfo_5_81 DATA_OBJECT = null;
-            System.Reflection.Assembly t = DataAccess.GetAssemblyTypeVector81(ref T);
+            DataAccess.GetAssemblyTypeVector81(ref T);
             if (T == null)
                 return null;
             try
@@ -182,7 +182,7 @@ namespace FileReadWriterDAL
             {
                 GenericData gd = new GenericData();
                 Type T = null;
-                System.Reflection.Assembly t = DataAccess.GetAssemblyTypeVector81(ref T);
+                DataAccess.GetAssemblyTypeVector81(ref T);
                 if (T != null)
                 {
                     return gd.GetFromoGenericObject(D, T, "N");

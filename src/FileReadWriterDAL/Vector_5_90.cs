@@ -141,7 +141,7 @@ namespace FileReadWriterDAL
                 GenericData genericData = new GenericData();
 
                 Type T = null;
-                Assembly ASS = DataAccess.GetAssemblyTypeVector90(ref T);
+                DataAccess.GetAssemblyTypeVector90(ref T);
                 if (String.IsNullOrEmpty(FILE_PATH) || T == null) return null;
                 VectorInfo_5_90 V = genericData.GET_OBJECT<VectorInfo_5_90>(T, FILE_PATH, out Err);
 
@@ -229,7 +229,7 @@ namespace FileReadWriterDAL
                 if ((tmp == null && Helper.IsFileNotExist(Err)) || (tmp == null && String.IsNullOrWhiteSpace(Err)) || tmp == null || tmp.CompareTo(V90) > 0)
                 {
                     Type T = null;
-                System.Reflection.Assembly ASS = DataAccess.GetAssemblyTypeVector90(ref T);
+                DataAccess.GetAssemblyTypeVector90(ref T);
 
                     GenericData genericData = new GenericData();
                     if (T != null && !String.IsNullOrEmpty(FILE_PATH))
@@ -260,7 +260,7 @@ namespace FileReadWriterDAL
             GenericData genericData = new GenericData();
             Type T = null;
             VectorInfo_5_90 V90 = null;
-           System.Reflection.Assembly ASS = DataAccess.GetAssemblyTypeVector90(ref T);
+           DataAccess.GetAssemblyTypeVector90(ref T);
             if (T == null) return null;
             try
             {
@@ -291,7 +291,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type T = null;
-                System.Reflection.Assembly ASS = DataAccess.GetAssemblyTypeVector90(ref T);
+                DataAccess.GetAssemblyTypeVector90(ref T);
 
                 GenericData genericData = new GenericData();
                 if (T != null)

@@ -69,7 +69,7 @@ namespace FileReadWriterDAL
             HeaderInfo H = new HeaderInfo();
             GenericData GD = new GenericData();
             Type T = null;
-            Assembly A = DALFactory.DataAccess.GetAssemblyTypeVector93(ref T);
+            DALFactory.DataAccess.GetAssemblyTypeVector93(ref T);
             if (string.IsNullOrEmpty(this.FILE_PATH) || T == null) return null;
             VectorInfo_5_93 R = GD.GET_OBJECT<VectorInfo_5_93>(T, this.FILE_PATH, out Err);
 
@@ -148,7 +148,7 @@ namespace FileReadWriterDAL
                 {
 
                     System.Type T = null;
-                    Assembly A = DALFactory.DataAccess.GetAssemblyTypeVector93(ref T);
+                    DALFactory.DataAccess.GetAssemblyTypeVector93(ref T);
 
                     GenericData GD = new GenericData();
                     if (T != null && !string.IsNullOrEmpty(FILE_PATH))
@@ -173,7 +173,7 @@ namespace FileReadWriterDAL
             GenericData GD = new GenericData();
             Type T = null;
             VectorInfo_5_93 R = null;
-            Assembly A = DALFactory.DataAccess.GetAssemblyTypeVector93(ref T);
+            DALFactory.DataAccess.GetAssemblyTypeVector93(ref T);
             if (T == null) return null;
             try
             {
@@ -199,7 +199,7 @@ namespace FileReadWriterDAL
             try
             {
                 Type T = null;
-                Assembly A = DALFactory.DataAccess.GetAssemblyTypeVector93(ref T);
+                DALFactory.DataAccess.GetAssemblyTypeVector93(ref T);
 
                 GenericData GD = new GenericData();
                 if (T != null)
