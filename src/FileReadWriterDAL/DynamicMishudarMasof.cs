@@ -391,13 +391,11 @@ namespace FileReadWriterDAL
             object[] obj = NEXT_FIELD.GetCustomAttributes(typeof(StructSerializer.StructElementAttribute), false);
             if (obj != null)
             {
-                string fName = NEXT_FIELD.Name;
                 foreach (Attribute attr in obj)
                 {
                     StructSerializer.StructElementAttribute eAttr = attr as StructSerializer.StructElementAttribute;
                     if (eAttr == null)
                         continue;
-                    int position = eAttr.Position;
                     int size = eAttr.Size;
                     S_B.Append(PRUtility.Helper.GetFormatData(GetMishudarMasofByName(OldData, NEXT_FIELD.Name), size, bAlignLeft: true, bFixed: true));
                 }

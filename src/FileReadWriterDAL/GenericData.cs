@@ -49,7 +49,7 @@ namespace FileReadWriterDAL
                     return null;
                 }
             }
-            return null; ;
+            return null;
         }
 
         //Write data from a generic type to a given type in a given file
@@ -122,7 +122,6 @@ namespace FileReadWriterDAL
             object[] attrs = NEXT_FIELD.GetCustomAttributes(typeof(StructElementAttribute), false);
             if (attrs != null)
             {
-                string Nm = NEXT_FIELD.Name;
                 foreach (Attribute s in attrs)
                 {
                     StructElementAttribute ca = s as StructElementAttribute;
@@ -136,7 +135,6 @@ namespace FileReadWriterDAL
                     }
                     else if (fT ==typeof(DateTime))
                     {
-                        string DD = NEXT_FIELD.GetValue(V).ToString();
                         S_B.Append(Helper.GetFormatData(Helper.GetStringFromShortDate(Convert.ToDateTime(NEXT_FIELD.GetValue(V)), DT_PREF),ca.Size,false, false));
                     }
                     else if (fT.IsClass && !fT.IsArray) // may be is class...
@@ -190,7 +188,6 @@ namespace FileReadWriterDAL
             object[] attrs = NEXT_FIELD.GetCustomAttributes(typeof(StructElementAttribute), false);
             if (attrs != null)
             {
-                string Nm = NEXT_FIELD.Name;
                 foreach (Attribute s in attrs)
                 {
                     StructElementAttribute ca = s as StructElementAttribute;
@@ -204,7 +201,6 @@ namespace FileReadWriterDAL
                     }
                     else if (fT == typeof(DateTime))
                     {
-                        string DD = NEXT_FIELD.GetValue(V).ToString();
                         S_B.Append(Helper.GetFormatData(Helper.GetStringFromShortDate(Convert.ToDateTime(NEXT_FIELD.GetValue(V)), "N"), ca.Size,false, false));
                     }
                     else if (fT.IsClass && !fT.IsArray) // may be is class...
@@ -296,7 +292,6 @@ namespace FileReadWriterDAL
                         object[] attributes = FIELDS[i].GetCustomAttributes(typeof(StructElementAttribute), false);
                         if (attributes != null && attributes.Length > 0)
                         {
-                            string FieldName = FIELDS[i].Name;
                             StructElementAttribute att = null;
                             foreach (Object s in attributes)
                             {
@@ -438,7 +433,6 @@ namespace FileReadWriterDAL
                         object[] attributes = FIELDS[i].GetCustomAttributes(typeof(StructElementAttribute), false);
                         if (attributes != null && attributes.Length > 0)
                         {
-                            string FieldName = FIELDS[i].Name;
                             StructElementAttribute att = null;
                             foreach (Object s in attributes)
                             {
@@ -587,7 +581,6 @@ namespace FileReadWriterDAL
              object[] attributes = NEXT_FIELD.GetCustomAttributes(typeof(StructElementAttribute), false);
              if (attributes != null && attributes.Length > 0)
             {
-                string FieldName = NEXT_FIELD.Name;
                 StructElementAttribute att = null;
                 foreach (Object s in attributes)
                 {

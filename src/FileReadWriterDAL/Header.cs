@@ -198,8 +198,6 @@ namespace FileReadWriterDAL
                             StructElementAttribute attr = attrTemp as StructElementAttribute;
                             if (attr != null)
                             {
-                                int position = attr.Position;
-                                int size = attr.Size;
 
                                 S_B.Append(Helper.GetFormatData(obj.GetValue(H_INFO).ToString(), attr.Size,true,true));
                             }

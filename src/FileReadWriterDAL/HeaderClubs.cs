@@ -163,7 +163,6 @@ namespace FileReadWriterDAL
                     object[] cAttributes = objFI[i].GetCustomAttributes(typeof(StructElementAttribute), false);
                     if (cAttributes != null)
                     {
-                        string TypeName = objFI[i].Name;
                         StructElementAttribute attr = null;
                         foreach (Attribute attrTemp in cAttributes)
                         {

@@ -409,7 +409,6 @@ namespace FileReadWriterDAL
                         //select attr
                         if (attrs != null && attrs.Length > 0)
                         {
-                            string NameField = FIELDS[i].Name;
 
                             StructElementAttribute attr = null;
 
@@ -449,7 +448,6 @@ namespace FileReadWriterDAL
                                 }
                                 else
                                 {
-                                    Func<int, int, int> getLoopPosition = new Func<int, int, int>(Serializer.GetLoopPosition);
 
                                     //set values                                   
                                     if(O != null)

@@ -397,7 +397,6 @@ namespace FileReadWriterDAL
 
             if (attrs != null)
             {
-                string NameField = NEXT_FIELD.Name;
 
                 StructElementAttribute attr = null;
 
@@ -527,7 +526,6 @@ namespace FileReadWriterDAL
                         //select attr
                         if (attrs != null && attrs.Length > 0)
                         {
-                            string NameField = FIELDS[i].Name;
 
                             StructElementAttribute attr = null;
 
@@ -542,7 +540,6 @@ namespace FileReadWriterDAL
                             //arrays
                             if (fieldType.IsArray)
                             {
-                                Func<int, int, int> getLoopPosition = new Func<int, int, int>(Serializer.GetLoopPosition);
 
                                 if (O != null)
                                 {

@@ -303,7 +303,6 @@ namespace FileReadWriterDAL
             object[] objArr = NEXT_FIELD.GetCustomAttributes(typeof(StructElementAttribute), false);
             if (objArr != null)
             {
-                string key = NEXT_FIELD.Name;
                 foreach (Attribute attr in objArr)
                 {
                     StructElementAttribute atr = attr as StructElementAttribute;
@@ -406,7 +405,6 @@ namespace FileReadWriterDAL
                     object[] objArr = members[i].GetCustomAttributes(typeof(StructElementAttribute), false);
                     if (objArr != null && objArr.Length > 0)
                     {
-                        string key = members[i].Name;
                         StructElementAttribute atr = null;
                         foreach (Attribute attr in objArr)
                         {
@@ -416,7 +414,6 @@ namespace FileReadWriterDAL
                         }
                         if (FIELD_TYPE.IsArray)
                         {
-                            Func<int, int, int> fun = Serializer.GetLoopPosition;
                             if (O != null)
                             {
                                 if (O.GetType() == typeof(MuadonIsracartInfo_3_6_1))
@@ -426,7 +423,7 @@ namespace FileReadWriterDAL
                                     members[i].SetValue(O, Iarr);
                                     for (int y = 0; y < Iarr.Length; y++)
                                     {
-                                        object LINE_1 = FIELD_TYPE.GetElementType().GetConstructor(Type.EmptyTypes).Invoke(new object[] { }) as object;
+                                        object LINE_1 = FIELD_TYPE.GetElementType().GetConstructor(Type.EmptyTypes).Invoke(new object[] { });
                                         INDEX_POSITION = y * atr.Size;
                                         GetMuadonIsracartTypes(Line, LINE_1.GetType(), LINE_1, INDEX_POSITION);
                                         Iarr.SetValue(LINE_1, y);

@@ -313,7 +313,6 @@ namespace FileReadWriterDAL
             if (objArr == null)
                 return "WriteTayarData ERROR : Attribute of element is NULL";
 
-            string key = NEXT_FIELD.Name;
 
             foreach (Attribute attr in objArr)
             {
@@ -353,7 +352,6 @@ namespace FileReadWriterDAL
                     object[] objArr = members[i].GetCustomAttributes(typeof(StructElementAttribute), false);
                     if (objArr != null && objArr.Length > 0)
                     {
-                        string key = members[i].Name;
 
                         foreach (Attribute attr in objArr)
                         {

@@ -347,7 +347,6 @@ namespace FileReadWriterDAL
 				return "WriteTayarData ERROR : Attribute of element is NULL";
 			}
 
-			String fi_nm = NEXT_FIELD.Name;
 
 
 			foreach (Attribute ATR in ft_attr_)
@@ -440,7 +439,6 @@ namespace FileReadWriterDAL
                     if (FT_ATTR != null && FT_ATTR.Length > 0)
                     {
 
-                        String FI_NM = FI[i].Name;
 
                         foreach (Attribute ATR in FT_ATTR)
                         {

@@ -268,7 +268,6 @@ namespace FileReadWriterDAL
             object[] attrs = NEXT_FIELD.GetCustomAttributes(typeof(StructSerializer.StructElementAttribute), false);
             if (attrs != null)
             {
-                string name = NEXT_FIELD.Name;
                 foreach (Attribute attr in attrs)
                 {
                     StructSerializer.StructElementAttribute structE = attr as StructSerializer.StructElementAttribute;
@@ -390,7 +389,6 @@ namespace FileReadWriterDAL
                         object[] attrs = fields[f].GetCustomAttributes(typeof(StructSerializer.StructElementAttribute), false);
                         if (attrs != null && attrs.Length > 0)
                         {
-                            string name = fields[f].Name;
                             StructSerializer.StructElementAttribute strSize = null;
                             foreach (Attribute attr in attrs)
                             {

@@ -258,7 +258,6 @@ namespace FileReadWriterDAL
             object[] AH = NEXT_FIELD.GetCustomAttributes(typeof(StructElementAttribute), false);
             if (AH != null)
             {
-                string Seg_Name = NEXT_FIELD.Name;
 
                 foreach (Attribute a in AH)
                 {
@@ -375,7 +374,6 @@ namespace FileReadWriterDAL
                         object[] ATTRIBUTES = FIELDS[i].GetCustomAttributes(typeof(StructElementAttribute), false);
                         if (ATTRIBUTES != null && ATTRIBUTES.Length > 0)
                         {
-                            string M_Name = FIELDS[i].Name;
                             StructElementAttribute SElement = null;
 
                             foreach (Attribute A in ATTRIBUTES)

@@ -33,7 +33,7 @@ namespace FileReadWriterDAL
             {
                 FILE_PATH = string.IsNullOrEmpty(ConfigurationManager.AppSettings["TecrotShitaZero"]) ? "1202.txt" : ConfigurationManager.AppSettings["TecrotShitaZero"];
             }
-            catch (Exception ex)
+            catch
             {
                 FILE_PATH = "1202.txt";
             }
@@ -41,7 +41,7 @@ namespace FileReadWriterDAL
             {
                 WD = ConfigurationManager.AppSettings["WorkingDirectory"];
             }
-            catch (Exception ex)
+            catch
             {
                 WD = null;
             }

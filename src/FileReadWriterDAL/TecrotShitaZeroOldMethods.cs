@@ -99,7 +99,6 @@ namespace FileReadWriterDAL
             object[] atrs = NEXT_FIELD.GetCustomAttributes(typeof(StructElementAttribute), false);
             if (atrs != null)
             {
-                string f_name = NEXT_FIELD.Name;
                 foreach (Attribute at in atrs)
                 {
                     attr = at as StructElementAttribute;
@@ -194,7 +193,6 @@ namespace FileReadWriterDAL
                         object[] atrs = FIELDS[i].GetCustomAttributes(typeof(StructElementAttribute), false);
                         if (atrs != null && atrs.Length > 0)
                         {
-                            string F_NAME = FIELDS[i].Name;
                             StructElementAttribute attr = null;
                             foreach (Attribute at in atrs)
                             {

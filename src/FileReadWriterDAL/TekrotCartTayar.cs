@@ -354,7 +354,6 @@ namespace FileReadWriterDAL
             object[] AttributesArr = NEXT_FIELD.GetCustomAttributes(typeof(StructElementAttribute), false);
             if (AttributesArr != null)
             {
-                string FIELD_NAME = NEXT_FIELD.Name;
                 foreach (Attribute ATTRIBUTE in AttributesArr)
                 {
                     StructElementAttribute SEA = ATTRIBUTE as StructElementAttribute;
@@ -460,7 +459,6 @@ namespace FileReadWriterDAL
                         object[] T_ARR = F_I[i].GetCustomAttributes(typeof(StructElementAttribute), false);
                         if (T_ARR != null && T_ARR.Length > 0)
                         {
-                            string FIELD_NAME = F_I[i].Name;
                             StructElementAttribute SEA = null;
                             foreach (Attribute ATTRI in T_ARR)
                             {

@@ -528,7 +528,6 @@ namespace FileReadWriterDAL
             if (Attr != null)
             {
 
-                string F = NEXT_FIELD.Name;
 
                 foreach (Attribute T in Attr)
                 {
@@ -691,7 +690,6 @@ namespace FileReadWriterDAL
                         if (Attrb1 != null && Attrb1.Length > 0)
                         {
 
-                            string O_V = (FLDS[i].Name);
 
                             StructElementAttribute N_S = null;
 

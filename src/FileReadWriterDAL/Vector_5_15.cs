@@ -9,8 +9,8 @@ namespace FileReadWriterDAL
     {
         private string FILE_PATH;
         private string WD; //working diectory
-        private int ck=-1;
-        public int INDEX_POSITION { get => ck; set => ck=value; }
+        private int indexPosition=-1;
+        public int INDEX_POSITION { get => indexPosition; set => indexPosition=value; }
 
         public Vector_5_15()
         {

@@ -10,8 +10,8 @@ namespace FileReadWriterDAL
         private string FILE_PATH;
 
         private string WD; //working diectory
-        private int cl;
-        public int INDEX_POSITION { get => cl; set => cl=value; }
+        private int indexPosition;
+        public int INDEX_POSITION { get => indexPosition; set => indexPosition=value; }
         public Vector_5_18() {
 
             INDEX_POSITION = -1;

@@ -10,8 +10,8 @@ namespace FileReadWriterDAL
         private string FILE_PATH;
 
         private string WD; //working diectory
-        private int cm;
-        public int INDEX_POSITION { get => cm; set => cm=value; }
+        private int indexPosition;
+        public int INDEX_POSITION { get => indexPosition; set => indexPosition=value; }
         public Vector_5_31() {
 
             INDEX_POSITION = -1;

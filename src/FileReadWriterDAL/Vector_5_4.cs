@@ -222,7 +222,6 @@ namespace FileReadWriterDAL
 			object[] ATTRIBUTES = NEXT_FIELD.GetCustomAttributes(typeof(StructElementAttribute), false);
 			if (ATTRIBUTES != null)
 			{
-				string FIELD_NAME = NEXT_FIELD.Name;
 				foreach (Attribute ATTRB in ATTRIBUTES)
 				{
 					StructElementAttribute SEA = ATTRB as StructElementAttribute;
@@ -322,7 +321,6 @@ namespace FileReadWriterDAL
 						object[] Attrs = FIELDS[LOOP_COUNTER].GetCustomAttributes(typeof(StructElementAttribute), false);
 						if (Attrs != null && Attrs.Length > 0)
 						{
-							string field_name = FIELDS[LOOP_COUNTER].Name;
 							StructElementAttribute sea = null;
 							foreach (Attribute attr in Attrs)
 							{

@@ -372,7 +372,6 @@ namespace FileReadWriterDAL
             object[] attributes = NEXT_FIELD.GetCustomAttributes(typeof(StructSerializer.StructElementAttribute), false);
             if (attributes != null)
             {
-                string NEXT_FIELD_NAME = NEXT_FIELD.Name;
 
                 foreach (var attribute in attributes)
                 {
@@ -431,7 +430,6 @@ namespace FileReadWriterDAL
             object[] attributes = NEXT_FIELD.GetCustomAttributes(typeof(StructSerializer.StructElementAttribute), false);
             if (attributes != null)
             {
-                string NEXT_FIELD_NAME = NEXT_FIELD.Name;
 
                 foreach (var attribute in attributes)
                 {
@@ -573,7 +571,6 @@ namespace FileReadWriterDAL
                         object[] attributes = fields[i].GetCustomAttributes(typeof(StructSerializer.StructElementAttribute), false);
                         if (attributes != null && attributes.Length > 0)
                         {
-                            string name = fields[i].Name;
                             StructSerializer.StructElementAttribute sserAttribute = null;
                             foreach (var attribute in attributes)
                             {

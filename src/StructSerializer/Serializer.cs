@@ -78,11 +78,6 @@ namespace StructSerializer
             return OCCURS * SIZE;
         }
 
-        public static int GetLoopPosition(int INDEX, int SIZE)
-        {
-            return INDEX * SIZE;
-        }
-
         //Trimmed text of SIZE characters at POSITION; what lies past the end of the data is left out
         private static string GetText(char[] DATA, int POSITION, int SIZE)
         {
