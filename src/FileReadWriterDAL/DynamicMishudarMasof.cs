@@ -307,7 +307,7 @@ namespace FileReadWriterDAL
 
                     if (D_SB != null && D_SB.Length > 0)
                     {
-                        return PRUtility.Helper.WriteDataToFiles(FILE_PATH, D_SB.ToString(), 1255);
+                        return PRUtility.Helper.WriteDataToFiles(FILE_PATH, D_SB.ToString(), StructSerializer.Serializer.encoding);
                     }
                 }
             }

@@ -366,7 +366,7 @@ namespace FileReadWriterDAL
                         //write stream of data to file
                         if (S_B != null && S_B.Length > 0)
                         {
-                            return Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(),1255);
+                            return Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(),Serializer.encoding);
                         }
                     }
 

@@ -292,7 +292,7 @@ namespace FileReadWriterDAL
                         }
                         if (sbWrite != null && sbWrite.Length > 0)
                         {
-                            return Helper.WriteDataToFiles(FILE_PATH, sbWrite.ToString(), 1255);
+                            return Helper.WriteDataToFiles(FILE_PATH, sbWrite.ToString(), Serializer.encoding);
                         }
                     }
                 }

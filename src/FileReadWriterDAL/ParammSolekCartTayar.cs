@@ -319,7 +319,7 @@ namespace FileReadWriterDAL
 
                         if (WL != null && WL.Length > 0)
                         {
-                            return Helper.WriteDataToFiles(FILE_PATH, WL.ToString(), 1255);
+                            return Helper.WriteDataToFiles(FILE_PATH, WL.ToString(), Serializer.encoding);
                         }
 
 

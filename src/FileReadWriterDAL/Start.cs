@@ -131,7 +131,7 @@ namespace FileReadWriterDAL
                         data = ToXML(StI);
                         if (data != null && data.Length > 0)
                         {
-                            return PRUtility.Helper.WriteDataToFiles(FILE_PATH, data, 1255);
+                            return PRUtility.Helper.WriteDataToFiles(FILE_PATH, data, StructSerializer.Serializer.encoding);
                         }
                     }
                     return false;

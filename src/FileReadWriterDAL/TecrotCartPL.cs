@@ -248,7 +248,7 @@ namespace FileReadWriterDAL
                         }
                         if (S_B != null && S_B.Length > 0)
                         {
-                            return PRUtility.Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), 1255);
+                            return PRUtility.Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), StructSerializer.Serializer.encoding);
                         }
                     }
                     return false;

@@ -325,7 +325,7 @@ namespace FileReadWriterDAL
                         }
                         if (S_B != null && S_B.Length > 0)
                         {
-                            return Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), 1255);
+                            return Helper.WriteDataToFiles(FILE_PATH, S_B.ToString(), StructSerializer.Serializer.encoding);
                         }
 
 
