@@ -229,8 +229,7 @@ namespace FileReadWriterDAL
 
                 if (Mishudar_type != null)
                 {
-                    string send_str = gen.GetFromoGenericObject<DynamicMishudarMasofInfo>(d, Mishudar_type, @"N");
-                    return send_str;
+                    return gen.GetFromoGenericObject<DynamicMishudarMasofInfo>(d, Mishudar_type, @"N");
                 }
             }
             catch (Exception x)

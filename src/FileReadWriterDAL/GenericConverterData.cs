@@ -23,12 +23,12 @@ namespace FileReadWriterDAL
                 GenericData GD = new GenericData();
                 T GEN_OBJ = default(T);
 
-                Type GenTpye = DALFactory.DataAccess.GetGenericType<T>();
-                if (GenTpye == null)
+                Type GenericType = DALFactory.DataAccess.GetGenericType<T>();
+                if (GenericType == null)
                     return default(T);
                 try
                 {
-                    GEN_OBJ = GD.GET_OBJECT_DATA<T>(GenTpye, DATA.ToCharArray(), false);
+                    GEN_OBJ = GD.GET_OBJECT_DATA<T>(GenericType, DATA.ToCharArray(), false);
                 }
                 catch(Exception x)
                 {
@@ -50,8 +50,7 @@ namespace FileReadWriterDAL
 
                 if (GenericType != null)
                 {
-                    string send_str = gen.GetFromoGenericObject<T>(val, GenericType, @"F");
-                    return send_str;
+                    return gen.GetFromoGenericObject<T>(val, GenericType, @"F");
                 }
             }
             catch (Exception x)

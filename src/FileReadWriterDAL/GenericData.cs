@@ -254,7 +254,7 @@ namespace FileReadWriterDAL
             {
                 foreach (string Line in File.ReadAllLines(FILE_PATH, Encoding.GetEncoding(Serializer.encoding)).Where(line => !string.IsNullOrWhiteSpace(line)))
                 {
-                     V = DataStructTypes(Line.ToString(), T_Type);
+                     V = DataStructTypes(Line, T_Type);
                      INDEX_POSITION = -1;
                 }
                 return (T)V;
@@ -397,7 +397,7 @@ namespace FileReadWriterDAL
             {
                 foreach (string Line in File.ReadAllLines(FILE_PATH, Encoding.GetEncoding(Serializer.encoding)).Where(line => !string.IsNullOrWhiteSpace(line)))
                 {
-                    V = DataTypes(Line.ToString(), T_Type, DT_PRED);
+                    V = DataTypes(Line, T_Type, DT_PRED);
                     INDEX_POSITION = -1;
                 }
                 return (T)V;
@@ -544,7 +544,7 @@ namespace FileReadWriterDAL
                 foreach (string line in File.ReadAllLines(FILE_PATH, System.Text.Encoding.GetEncoding(Serializer.encoding)).Where(line => !string.IsNullOrWhiteSpace(line)))
                 {
                     return GET_OBJECT_DATA<T>(T_Type
-                            , line.ToString().ToCharArray(), false);
+                            , line.ToCharArray(), false);
                 }
 
             }

@@ -186,8 +186,8 @@ namespace FileReadWriterDAL
             Assembly a = DataAccess.CreateHeader(ref typeHeader);
             if (typeHeader != null && a != null)
             {
-                FieldInfo[] objFIcold = typeHeader.GetFields();
-                foreach (FieldInfo obj in objFIcold)
+                FieldInfo[] objFI = typeHeader.GetFields();
+                foreach (FieldInfo obj in objFI)
                 {
                     object[] cAttributes = obj.GetCustomAttributes(typeof(StructElementAttribute), false);
                     if (cAttributes != null)

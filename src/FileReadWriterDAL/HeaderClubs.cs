@@ -82,7 +82,7 @@ namespace FileReadWriterDAL
                     IEnumerable<string> h2 = File.ReadAllLines(FILE_PATH).Where(line => !String.IsNullOrWhiteSpace(line));
                     foreach (string Line in h2)
                     {
-                        obj = GetHeaderClubsTypes(Line.ToString(), typeHeaderClubs);
+                        obj = GetHeaderClubsTypes(Line, typeHeaderClubs);
                     }
                     Hinf = (Model.HeaderClubsInfo)obj;
                 }
@@ -115,8 +115,8 @@ namespace FileReadWriterDAL
             Assembly a = DataAccess.CreateAssemblyHeaderClubs(ref typeHeaderClubs);
             if (a != null && typeHeaderClubs != null)
             {
-                FieldInfo[] objFIcold = typeHeaderClubs.GetFields();
-                foreach (FieldInfo obj in objFIcold)
+                FieldInfo[] objFI = typeHeaderClubs.GetFields();
+                foreach (FieldInfo obj in objFI)
                 {
                     object[] cAttributes = obj.GetCustomAttributes(typeof(StructElementAttribute), false);
                     if (cAttributes != null)

@@ -173,22 +173,22 @@ namespace FileReadWriterDAL
 
             if (!string.IsNullOrEmpty(FP))
             {
-                System.IO.FileAttributes? fA_Atributes = null;
+                System.IO.FileAttributes? fileAttributes = null;
 
                 try
                 {
-                    fA_Atributes = System.IO.File.GetAttributes(FP);
+                    fileAttributes = System.IO.File.GetAttributes(FP);
                 }
                 catch
                 {
-                    fA_Atributes = null;
+                    fileAttributes = null;
                 }
 
-                if (fA_Atributes == null || ((fA_Atributes & System.IO.FileAttributes.Directory) != System.IO.FileAttributes.Directory && !string.IsNullOrEmpty(System.IO.Path.GetFileName(FP))))
+                if (fileAttributes == null || ((fileAttributes & System.IO.FileAttributes.Directory) != System.IO.FileAttributes.Directory && !string.IsNullOrEmpty(System.IO.Path.GetFileName(FP))))
                 {
                     FILE_PATH = FP;
                 }
-                else if ((fA_Atributes & System.IO.FileAttributes.Directory) == System.IO.FileAttributes.Directory && !string.IsNullOrEmpty(FILE_PATH) && !string.IsNullOrEmpty(System.IO.Path.GetFileName(FILE_PATH)))
+                else if ((fileAttributes & System.IO.FileAttributes.Directory) == System.IO.FileAttributes.Directory && !string.IsNullOrEmpty(FILE_PATH) && !string.IsNullOrEmpty(System.IO.Path.GetFileName(FILE_PATH)))
                 {
                     FILE_PATH = System.IO.Path.Combine(FP, System.IO.Path.GetFileName(FILE_PATH));
                 }
@@ -352,7 +352,7 @@ namespace FileReadWriterDAL
 
                     foreach (var line in Lines)
                     {
-                        o = MesparMoadonCalTypes(line.ToString(), type); 
+                        o = MesparMoadonCalTypes(line, type); 
                     }
 
                     Model.MesparMoadonCalInfo_3_6_4 mesparMoadonCalInfo = (Model.MesparMoadonCalInfo_3_6_4)o;

@@ -127,22 +127,22 @@ namespace FileReadWriterDAL
 
             if (!string.IsNullOrEmpty(FP))
             {
-                System.IO.FileAttributes? fA_Atributes = null;
+                System.IO.FileAttributes? fileAttributes = null;
 
                 try
                 {
-                    fA_Atributes = System.IO.File.GetAttributes(FP);
+                    fileAttributes = System.IO.File.GetAttributes(FP);
                 }
                 catch
                 {
-                    fA_Atributes = null;
+                    fileAttributes = null;
                 }
 
-                if (fA_Atributes == null || ((fA_Atributes & System.IO.FileAttributes.Directory) != System.IO.FileAttributes.Directory && !string.IsNullOrEmpty(System.IO.Path.GetFileName(FP))))
+                if (fileAttributes == null || ((fileAttributes & System.IO.FileAttributes.Directory) != System.IO.FileAttributes.Directory && !string.IsNullOrEmpty(System.IO.Path.GetFileName(FP))))
                 {
                     FILE_PATH = FP;
                 }
-                else if ((fA_Atributes & System.IO.FileAttributes.Directory) == System.IO.FileAttributes.Directory && !string.IsNullOrEmpty(FILE_PATH) && !string.IsNullOrEmpty(System.IO.Path.GetFileName(FILE_PATH)))
+                else if ((fileAttributes & System.IO.FileAttributes.Directory) == System.IO.FileAttributes.Directory && !string.IsNullOrEmpty(FILE_PATH) && !string.IsNullOrEmpty(System.IO.Path.GetFileName(FILE_PATH)))
                 {
                     FILE_PATH = System.IO.Path.Combine(FP, System.IO.Path.GetFileName(FILE_PATH));
                 }
@@ -470,7 +470,7 @@ namespace FileReadWriterDAL
 
                     foreach (var line in Lines)
                     {
-                        o = GetMoadonLeumiCardTypes(line.ToString(), type);
+                        o = GetMoadonLeumiCardTypes(line, type);
                     }
 
                      Model.MoadonLeumiCardInfo_3_6_3 m_leumi = (Model.MoadonLeumiCardInfo_3_6_3)o;

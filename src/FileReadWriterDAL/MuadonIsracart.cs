@@ -366,7 +366,7 @@ namespace FileReadWriterDAL
 
                     foreach (string Line in lines)
                     {
-                        retval = GetMuadonIsracartTypes(Line.ToString(), H_TYPE);
+                        retval = GetMuadonIsracartTypes(Line, H_TYPE);
                     }
                     return (MuadonIsracartInfo_3_6_1)retval;
                 }

@@ -385,7 +385,7 @@ namespace FileReadWriterDAL
                     IEnumerable<string> lines = File.ReadAllLines(FILE_PATH, Encoding.GetEncoding(Serializer.encoding)).Where(line => !String.IsNullOrWhiteSpace(line));
                     foreach (string Line in lines)
                     {
-                        retval = GetParammClalimTypes(Line.ToString(), H_TYPE, out ERR);
+                        retval = GetParammClalimTypes(Line, H_TYPE, out ERR);
                     }
                     return retval;
                 }

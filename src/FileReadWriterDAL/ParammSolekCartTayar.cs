@@ -197,12 +197,12 @@ namespace FileReadWriterDAL
             {
                 ParammSolekCartTayarInfo TAYAR = GET_TAYAR();
 
-                var H_ = H.Value;
+                var HEADER_READER = H.Value;
 
               
                 HeaderInfo HD = null;
 
-                if ((TAYAR != null && H.IsValueCreated) && (HD = H_.GetHeader(FILE_PATH, out Err)) != null)
+                if ((TAYAR != null && H.IsValueCreated) && (HD = HEADER_READER.GetHeader(FILE_PATH, out Err)) != null)
                 {
                     TAYAR.header = HD;
                     return TAYAR;
@@ -357,9 +357,9 @@ namespace FileReadWriterDAL
 
 				if (FT.IsArray && FT.IsClass)
 				{
-					Type TTT = StructSerializer.Serializer.GetFieldType(NEXT_FIELD);
+					Type FIELD_TYPE = StructSerializer.Serializer.GetFieldType(NEXT_FIELD);
 
-					if (TTT == typeof(TouristParams[]))
+					if (FIELD_TYPE == typeof(TouristParams[]))
 					{
 						for (int i = 0; i < TAYAR.touristParams.Length; i++)
 						{
@@ -367,7 +367,6 @@ namespace FileReadWriterDAL
 
 							foreach (FieldInfo fi in fis)
 							{
-								String fi_nm_ = fi.Name;
 								Object[] ft_attr = fi.GetCustomAttributes(typeof(StructElementAttribute), false);
 
 								if (ft_attr != null && ft_attr.Length > 0)

@@ -352,7 +352,7 @@ namespace FileReadWriterDAL
                     IEnumerable<string> lines = File.ReadAllLines(FILE_PATH).Where(line => !string.IsNullOrWhiteSpace(line));
                     foreach (var line in lines)
                     {
-                        O_T_O = TecrotCartPLTypes(line.ToString(), type);
+                        O_T_O = TecrotCartPLTypes(line, type);
                         INDEX_POSITION = -1;
                     }
                     return (Model.TecrotCartPLInfo_4_1)O_T_O;

@@ -337,10 +337,10 @@ namespace FileReadWriterDAL
             if (ASSEMBLY != null && H_TYPE != null)
                 try
                 {
-                    var DSLINED = File.ReadAllLines(FILE_PATH).Where(line => !string.IsNullOrWhiteSpace(line));
-                    foreach (var DSL in DSLINED)
+                    var LINES = File.ReadAllLines(FILE_PATH).Where(line => !string.IsNullOrWhiteSpace(line));
+                    foreach (var LINE in LINES)
                     {
-                        RET = TecrotShitaOneTypes(DSL.ToString(), H_TYPE);
+                        RET = TecrotShitaOneTypes(LINE, H_TYPE);
                         INDEX_POSITION = -1;
                     }
                     return (Model.TecrotShitaOneInfo_4_3)RET;

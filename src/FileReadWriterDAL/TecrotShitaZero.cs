@@ -18,12 +18,12 @@ namespace FileReadWriterDAL
     {
         string FILE_PATH;
         string WD;
-        int bz;
+        int indexPosition;
 
         public int INDEX_POSITION
         {
-            get { return bz; }
-            set { bz = value; }
+            get { return indexPosition; }
+            set { indexPosition = value; }
         }
 
         public TecrotShitaZero()
@@ -145,7 +145,7 @@ namespace FileReadWriterDAL
                     {
                         GetFilePath(FP, out Err);
                     }
-                    catch(Exception ex)
+                    catch
                     {
                         throw;
                     }
@@ -175,9 +175,9 @@ namespace FileReadWriterDAL
                 }
                 
             }
-            catch (Exception ec)
+            catch (Exception ex)
             {
-                Helper.WriteLog(ec.Message);
+                Helper.WriteLog(ex.Message);
                 return false;
             }
             return true;

@@ -18,16 +18,16 @@ namespace FileReadWriterDAL
         private string FILE_PATH;
         private string WD;
 
-        private int INDEX_POSITION1;
+        private int indexPosition;
         public int INDEX_POSITION { 
             get
             {
-                return INDEX_POSITION1;
+                return indexPosition;
             }
 
             set
             {
-                INDEX_POSITION1 = value;
+                indexPosition = value;
             }
         }
 
@@ -179,8 +179,8 @@ namespace FileReadWriterDAL
                 {
                     throw new ApplicationException("ERROR: Path to File not found...");
                 }
-                TekrotCartTayarInfo_4_4 GetTect = GetTekrotCartTayar(out Err, null);
-                if ((GetTect == null && Helper.IsFileNotExist(Err)) || (GetTect == null && String.IsNullOrWhiteSpace(Err)) || GetTect == null || GetTect.CompareTo(T_TAYAR) > 0)
+                TekrotCartTayarInfo_4_4 OldData = GetTekrotCartTayar(out Err, null);
+                if ((OldData == null && Helper.IsFileNotExist(Err)) || (OldData == null && String.IsNullOrWhiteSpace(Err)) || OldData == null || OldData.CompareTo(T_TAYAR) > 0)
                 {
                     Type T = null;
                     DataAccess.GetAssemblyTypeTekrotCartTayar(ref T);
@@ -295,13 +295,13 @@ namespace FileReadWriterDAL
         public bool WriteToTekrotCartTayar1(TekrotCartTayarInfo_4_4 T_TAYAR)
         {
             string Err = "";
-            TekrotCartTayarInfo_4_4 GetTect;
+            TekrotCartTayarInfo_4_4 OldData;
             if (T_TAYAR == null)
                 return false;
             try
             {
-                GetTect = GetTekrotCartTayar(out Err, null);
-                if (GetTect == null || GetTect.CompareTo(T_TAYAR) > 0)
+                OldData = GetTekrotCartTayar(out Err, null);
+                if (OldData == null || OldData.CompareTo(T_TAYAR) > 0)
                 {
                     if (String.IsNullOrEmpty(FILE_PATH))
                         return false;
@@ -415,7 +415,7 @@ namespace FileReadWriterDAL
                 {
                     foreach (string LINE in File.ReadAllLines(FILE_PATH).Where(line => !String.IsNullOrWhiteSpace(line)))
                     {
-                        T_TEK = TekrotCartTayarTypes(LINE.ToString(), T);
+                        T_TEK = TekrotCartTayarTypes(LINE, T);
                         INDEX_POSITION = -1;
                     }
                     return (TekrotCartTayarInfo_4_4)T_TEK;

@@ -153,8 +153,8 @@ namespace FileReadWriterDAL
                 {
                     throw new ApplicationException("ERROR: Path to File not found...");
                 }
-                TkefimCalInfo_6_2 GetTect = GetTkefimCal(out Err,null);
-                if ((GetTect == null && Helper.IsFileNotExist(Err)) || (GetTect == null && String.IsNullOrWhiteSpace(Err)) || GetTect == null || GetTect.CompareTo(TCI) > 0)
+                TkefimCalInfo_6_2 OldData = GetTkefimCal(out Err,null);
+                if ((OldData == null && Helper.IsFileNotExist(Err)) || (OldData == null && String.IsNullOrWhiteSpace(Err)) || OldData == null || OldData.CompareTo(TCI) > 0)
                 {
                     Type T = null;
                     DataAccess.GetAssemblyTypeTkefimCal_6_2(ref T);

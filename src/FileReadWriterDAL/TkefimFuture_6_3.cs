@@ -127,13 +127,13 @@ namespace FileReadWriterDAL
                 HeaderInfo h = new HeaderInfo();
                 GenericData g = new GenericData();
 
-                Type requeiredType = null;
-                DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requeiredType);
-                if (string.IsNullOrEmpty(this.FILE_PATH) || requeiredType == null) return null;
+                Type requiredType = null;
+                DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requiredType);
+                if (string.IsNullOrEmpty(this.FILE_PATH) || requiredType == null) return null;
                 else
                 {
 
-                    TkefimFutureInfo_6_3 t = g.GET_OBJECT<TkefimFutureInfo_6_3>(requeiredType, FILE_PATH, out Err);
+                    TkefimFutureInfo_6_3 t = g.GET_OBJECT<TkefimFutureInfo_6_3>(requiredType, FILE_PATH, out Err);
 
                     if (t != null && h != null)
                     {
@@ -208,13 +208,13 @@ namespace FileReadWriterDAL
                 TkefimFutureInfo_6_3 FromFile = GetTkefimFuture(out Err, FP, N_MESER);
                 if (FromFile == null && PRUtility.Helper.IsFileNotExist(Err) || FromFile == null && string.IsNullOrWhiteSpace(Err) || FromFile == null || FromFile.CompareTo(TFI) > 0)
                 {
-                    Type requeiredType = null;
-                    DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requeiredType);
+                    Type requiredType = null;
+                    DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requiredType);
 
                     GenericData g = new GenericData();
-                    if (requeiredType != null && (!string.IsNullOrEmpty(this.FILE_PATH)))
+                    if (requiredType != null && (!string.IsNullOrEmpty(this.FILE_PATH)))
                     {
-                        return g.WriteToGenericObject<TkefimFutureInfo_6_3>(TFI, requeiredType, this.FILE_PATH, "N");
+                        return g.WriteToGenericObject<TkefimFutureInfo_6_3>(TFI, requiredType, this.FILE_PATH, "N");
                     }
                     return false;
                 }
@@ -232,13 +232,13 @@ namespace FileReadWriterDAL
             if (string.IsNullOrWhiteSpace(DATA)) return null;
             HeaderInfo h = new HeaderInfo();
             GenericData g = new GenericData();
-            Type requeiredType = null;
+            Type requiredType = null;
             TkefimFutureInfo_6_3 t = null;
-            DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requeiredType);
-            if (requeiredType == null) return null;
+            DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requiredType);
+            if (requiredType == null) return null;
             try
             {
-                t = g.GET_OBJECT_DATA<TkefimFutureInfo_6_3>(requeiredType, DATA.ToCharArray(), IS_TANDEM);
+                t = g.GET_OBJECT_DATA<TkefimFutureInfo_6_3>(requiredType, DATA.ToCharArray(), IS_TANDEM);
 
                 if (t != null && h != null)
                 {
@@ -259,14 +259,14 @@ namespace FileReadWriterDAL
         {
             try
             {
-                Type requeiredType = null;
+                Type requiredType = null;
 
-                DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requeiredType);
+                DALFactory.DataAccess.GetAssemblyTypeTkefimFuture_6_3(ref requiredType);
 
                 GenericData g = new GenericData();
-                if (requeiredType != null)
+                if (requiredType != null)
                 {
-                    return g.GetFromoGenericObject<TkefimFutureInfo_6_3>(d, requeiredType, "N");
+                    return g.GetFromoGenericObject<TkefimFutureInfo_6_3>(d, requiredType, "N");
 
                     
                 }

@@ -64,13 +64,13 @@ namespace FileReadWriterDAL
                 HeaderInfo h = new HeaderInfo();
                 GenericData g = new GenericData();
 
-                Type requeiredType = null;
-                DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requeiredType);
-                if (string.IsNullOrEmpty(this.FILE_PATH) || requeiredType == null) return null;
+                Type requiredType = null;
+                DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requiredType);
+                if (string.IsNullOrEmpty(this.FILE_PATH) || requiredType == null) return null;
                 else
                 {
 
-                    TkefimIsraInfo_6_1 t = g.GET_OBJECT<TkefimIsraInfo_6_1>(requeiredType, FILE_PATH, out Err);
+                    TkefimIsraInfo_6_1 t = g.GET_OBJECT<TkefimIsraInfo_6_1>(requiredType, FILE_PATH, out Err);
 
                     if (t != null && h != null)
                     {
@@ -144,13 +144,13 @@ namespace FileReadWriterDAL
                 TkefimIsraInfo_6_1 FromFile = GetTkefimIsra(out Err);
                 if (FromFile == null && PRUtility.Helper.IsFileNotExist(Err) || FromFile == null && string.IsNullOrWhiteSpace(Err) || FromFile == null || FromFile.CompareTo(TII) > 0)
                 {
-                    Type requeiredType = null;
-                    DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requeiredType);
+                    Type requiredType = null;
+                    DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requiredType);
 
                     GenericData g = new GenericData();
-                    if (requeiredType != null && (!string.IsNullOrEmpty(this.FILE_PATH)))
+                    if (requiredType != null && (!string.IsNullOrEmpty(this.FILE_PATH)))
                     {
-                        return g.WriteToGenericObject<TkefimIsraInfo_6_1>(TII, requeiredType, this.FILE_PATH, "N");
+                        return g.WriteToGenericObject<TkefimIsraInfo_6_1>(TII, requiredType, this.FILE_PATH, "N");
                     }
                     return false;
                 }
@@ -168,13 +168,13 @@ namespace FileReadWriterDAL
             if (string.IsNullOrWhiteSpace(DATA)) return null;
             HeaderInfo h = new HeaderInfo();
             GenericData g = new GenericData();
-            Type requeiredType = null;
+            Type requiredType = null;
             TkefimIsraInfo_6_1 t = null;
-            DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requeiredType);
-            if (requeiredType == null) return null;
+            DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requiredType);
+            if (requiredType == null) return null;
             try
             {
-                t = g.GET_OBJECT_DATA<TkefimIsraInfo_6_1>(requeiredType, DATA.ToCharArray(), IS_TANDEM);
+                t = g.GET_OBJECT_DATA<TkefimIsraInfo_6_1>(requiredType, DATA.ToCharArray(), IS_TANDEM);
 
                 if (t != null && h != null)
                 {
@@ -195,14 +195,14 @@ namespace FileReadWriterDAL
         {
             try
             {
-                Type requeiredType = null;
+                Type requiredType = null;
 
-                DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requeiredType);
+                DALFactory.DataAccess.GetAssemblyTypeTkefimIsra_6_1(ref requiredType);
 
                 GenericData g = new GenericData();
-                if (requeiredType != null)
+                if (requiredType != null)
                 {
-                    return g.GetFromoGenericObject<TkefimIsraInfo_6_1>(d, requeiredType, "N");
+                    return g.GetFromoGenericObject<TkefimIsraInfo_6_1>(d, requiredType, "N");
 
                     
                 }

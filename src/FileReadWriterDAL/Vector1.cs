@@ -29,7 +29,7 @@ namespace FileReadWriterDAL
         /// </summary>
         private string WD;
 
-        private int INDEX_POSITION1;
+        private int indexPosition;
 
         #endregion
 
@@ -41,8 +41,8 @@ namespace FileReadWriterDAL
         public int INDEX_POSITION
         {
 
-            get { return INDEX_POSITION1; }
-            set { INDEX_POSITION1 = value; }
+            get { return indexPosition; }
+            set { indexPosition = value; }
         }
         #endregion
 

@@ -28,7 +28,7 @@ namespace FileReadWriterDAL
         /// </summary>
         private String WD;
 
-        private int INDEX_POSITION1;
+        private int indexPosition;
 
         /// <summary>
         /// Property of the class to indicate the START INDEX to the data byte array(Strip2) where it should start reading
@@ -36,8 +36,8 @@ namespace FileReadWriterDAL
         public int INDEX_POSITION
         {
 
-            get { return INDEX_POSITION1; }
-            set { INDEX_POSITION1 = value; }
+            get { return indexPosition; }
+            set { indexPosition = value; }
         }
 
 

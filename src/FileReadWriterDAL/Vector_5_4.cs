@@ -291,7 +291,7 @@ namespace FileReadWriterDAL
 					IEnumerable<string> Lines = File.ReadAllLines(FILE_PATH, Encoding.GetEncoding(Serializer.encoding)).Where(line => !String.IsNullOrWhiteSpace(line));
 					foreach (string Line in Lines)
 					{
-						V = VectorTypes4(Line.ToString(), V_TYPE);
+						V = VectorTypes4(Line, V_TYPE);
 						INDEX_POSITION = -1;
 					}
 					return (VectorInfo_5_4)V;

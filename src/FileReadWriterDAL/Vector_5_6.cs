@@ -526,7 +526,7 @@ namespace FileReadWriterDAL
                     var lines = File.ReadAllLines(FILE_PATH, Encoding.GetEncoding(StructSerializer.Serializer.encoding)).Where(line => !string.IsNullOrWhiteSpace(line));
                     foreach (var line in lines)
                     {
-                        V = VectorTypes6(line.ToString(), V_TYPE);
+                        V = VectorTypes6(line, V_TYPE);
                         INDEX_POSITION = -1;
 
                     }
