@@ -136,7 +136,6 @@ namespace FileReadWriterDAL
             }
 
             //header
-            Header H = new Header();
 
             Model.HeaderInfo hI = new Model.HeaderInfo();
 

@@ -56,7 +56,6 @@ namespace FileReadWriterDAL
                 FILE_PATH = PRUtility.Helper.GetfullPath(FILE_PATH, WD);
             }
 
-            GenericData gData = new GenericData();
             System.Type type = null;
             DALFactory.DataAccess.GetAssemblyTypeStartInfo(ref type);
             ModelInsideData.StartInfo _Start = null;
@@ -158,7 +157,6 @@ namespace FileReadWriterDAL
                 return null;
 
             ModelInsideData.StartInfo _StartInfo = null;
-            GenericData gData = new GenericData();
             System.Type type = null;
             DALFactory.DataAccess.GetAssemblyTypeStartInfo(ref type);
             if (type == null)
@@ -181,7 +179,6 @@ namespace FileReadWriterDAL
             {
                 System.Type type = null;
                 DALFactory.DataAccess.GetAssemblyTypeStartInfo(ref type);
-                GenericData gData = new GenericData();
                 if (type != null)
                 {
                     return ToXML(d);
