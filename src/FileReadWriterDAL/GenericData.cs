@@ -158,7 +158,7 @@ namespace FileReadWriterDAL
 
                             for (int i = 0; i < oArr.Length; i++)
                             {
-                                S_B.Append(Helper.GetFormatData(oArr[i]?.ToString(),ca.Size, (fT.GetElementType() == typeof(string) ? false : true), (fT.GetElementType() == typeof(string) ? false : true)));
+                                S_B.Append(Helper.GetFormatData(oArr[i]?.ToString(),ca.Size, fT.GetElementType() != typeof(string), fT.GetElementType() != typeof(string)));
                             }
                         }
                         else
@@ -197,7 +197,7 @@ namespace FileReadWriterDAL
                     if (fT == typeof(string) || fT.IsPrimitive )
                     {
                         S_B.Append(Helper.GetFormatData(NEXT_FIELD.GetValue(V)?.ToString(),
-                            ca.Size, (fT == typeof(string) ? false : true), (fT == typeof(string) ? false : true)));
+                            ca.Size, fT != typeof(string), fT != typeof(string)));
                     }
                     else if (fT == typeof(DateTime))
                     {
@@ -222,7 +222,7 @@ namespace FileReadWriterDAL
                             
                             for (int i = 0; i < oArr.Length; i++)
                             {
-                                S_B.Append(Helper.GetFormatData(oArr[i]?.ToString(),ca.Size, (fT.GetElementType() == typeof(string) ? false : true), (fT.GetElementType() == typeof(string) ? false : true)));
+                                S_B.Append(Helper.GetFormatData(oArr[i]?.ToString(),ca.Size, fT.GetElementType() != typeof(string), fT.GetElementType() != typeof(string)));
                             }
                         }
                          else

@@ -320,7 +320,7 @@ namespace FileReadWriterDAL
                 if (atr == null)
                     continue;
 
-                S_B.Append(Helper.GetFormatData(NEXT_FIELD.GetValue(param).ToString(), atr.Size, TP == typeof(string) ? false : true, true));
+                S_B.Append(Helper.GetFormatData(NEXT_FIELD.GetValue(param).ToString(), atr.Size, TP != typeof(string), true));
             }
 
             return null;

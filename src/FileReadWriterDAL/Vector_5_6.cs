@@ -360,7 +360,7 @@ namespace FileReadWriterDAL
                 {
                     for (int i=0;i<O.Length;i++)
                     {
-                        WritePrimData(O[i].ToString(), structElementAttribute.Size, structElementAttribute.IsNumeric, structElementAttribute.IsNumeric ? true : false, ref S_B);
+                        WritePrimData(O[i].ToString(), structElementAttribute.Size, structElementAttribute.IsNumeric, structElementAttribute.IsNumeric, ref S_B);
                     }
                 }
             }
