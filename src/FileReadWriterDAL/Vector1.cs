@@ -147,7 +147,7 @@ namespace FileReadWriterDAL
 
             GenericData generic = new GenericData();
             Type H_TYPE = null;
-            DALFactory.DataAccess.GetAssemblyTypeVectorInfo1(ref H_TYPE); ;
+            DALFactory.DataAccess.GetAssemblyTypeVectorInfo1(ref H_TYPE);
 
 
 
@@ -639,7 +639,7 @@ namespace FileReadWriterDAL
                 }
                 catch (Exception e)
                 {
-                    Helper.WriteLog(e.Message); ;
+                    Helper.WriteLog(e.Message);
                 }
 
             }

@@ -142,7 +142,7 @@ namespace FileReadWriterDAL
 			HeaderInfo H = new HeaderInfo();
 			GenericData GD = new GenericData();
 			Type V_TYPE = null;
-			VectorInfo_5_4 V4 = null; ;
+			VectorInfo_5_4 V4 = null;
 			DataAccess.GetAssemblyTypeVector4(ref V_TYPE);
 			if (V_TYPE == null)
 				return null;
@@ -235,7 +235,7 @@ namespace FileReadWriterDAL
 					{
 						if ((FIELD_TYPE == typeof(string[])) || (FIELD_TYPE == typeof(int[])))
 						{
-							dynamic FIELD_VALUES = (Object[])NEXT_FIELD.GetValue(V);
+							object[] FIELD_VALUES = (Object[])NEXT_FIELD.GetValue(V);
 							for (int LOOP_COUNTER = 0; LOOP_COUNTER < FIELD_VALUES.Length; LOOP_COUNTER++)
 							{
 								S_B.Append(Helper.GetFormatData(FIELD_VALUES[LOOP_COUNTER].ToString(), SEA.Size, false, true));
@@ -243,30 +243,28 @@ namespace FileReadWriterDAL
 						}
 						else
 						{
-							Type TYPE_FIELD = Serializer.GetFieldType(NEXT_FIELD);
-							dynamic FIELD_VALUES = (Object[])NEXT_FIELD.GetValue(V);
+							object[] FIELD_VALUES = (Object[])NEXT_FIELD.GetValue(V);
 							for (int LOOP_COUNTER = 0; LOOP_COUNTER < FIELD_VALUES.Length; LOOP_COUNTER++)
 							{
-								FieldInfo[] STATIC_FIELDS = FIELD_VALUES[LOOP_COUNTER].GetType().GetFields();
-								foreach (FieldInfo STATIC_FIELD in STATIC_FIELDS)
+								FieldInfo[] ELEMENT_FIELDS = FIELD_VALUES[LOOP_COUNTER].GetType().GetFields();
+								foreach (FieldInfo ELEMENT_FIELD in ELEMENT_FIELDS)
 								{
-									Type STATIC_FIELD_TYPE = Serializer.GetFieldType(STATIC_FIELD);
-									string STATIC_FIELD_NAME = STATIC_FIELD.Name;
-									object[] STATIC_ATTRS = STATIC_FIELD.GetCustomAttributes(typeof(StructElementAttribute), false);
-									if (STATIC_ATTRS != null && STATIC_ATTRS.Length > 0)
+									Type ELEMENT_FIELD_TYPE = Serializer.GetFieldType(ELEMENT_FIELD);
+									object[] ELEMENT_ATTRS = ELEMENT_FIELD.GetCustomAttributes(typeof(StructElementAttribute), false);
+									if (ELEMENT_ATTRS != null && ELEMENT_ATTRS.Length > 0)
 									{
-										foreach (Attribute S_ATTRB in STATIC_ATTRS)
+										foreach (Attribute S_ATTRB in ELEMENT_ATTRS)
 										{
 											StructElementAttribute S_SEA = S_ATTRB as StructElementAttribute;
 											if (S_SEA == null)
 												continue;
-											else if (STATIC_FIELD_TYPE.IsArray)
+											else if (ELEMENT_FIELD_TYPE.IsArray)
 											{
-												//Arrays on the static class side are not considered.
+												//Arrays inside the elements are not considered.
 											}
 											else
 											{
-												S_B.Append(Helper.GetFormatData(STATIC_FIELD.GetValue(FIELD_VALUES[LOOP_COUNTER]).ToString(), S_SEA.Size, true, true));
+												S_B.Append(Helper.GetFormatData(ELEMENT_FIELD.GetValue(FIELD_VALUES[LOOP_COUNTER]).ToString(), S_SEA.Size, true, true));
 											}
 										}
 									}
@@ -283,7 +281,7 @@ namespace FileReadWriterDAL
 				return null;
 			Type V_TYPE = null;
 			Assembly V_ASS = DataAccess.GetAssemblyTypeVector4(ref V_TYPE);
-			object V = null; ;
+			object V = null;
 			if (V_ASS != null && V_TYPE != null)
 			{
 				try
