@@ -192,7 +192,6 @@ namespace FileReadWriterDAL
                     object[] cAttributes = obj.GetCustomAttributes(typeof(StructElementAttribute), false);
                     if (cAttributes != null)
                     {
-                        string TypeName = obj.Name;
                         foreach (Attribute attrTemp in cAttributes)
                         {
                             StructElementAttribute attr = attrTemp as StructElementAttribute;

@@ -422,7 +422,6 @@ namespace FileReadWriterDAL
 
                                 foreach (FieldInfo FIELD in FIELDS)
                                 {
-                                    string NameFieldClass = FIELD.Name;
 
                                     object[] attrsClass = FIELD.GetCustomAttributes(typeof(StructElementAttribute), false);
 

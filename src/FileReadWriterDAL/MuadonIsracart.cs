@@ -324,7 +324,6 @@ namespace FileReadWriterDAL
                                 FieldInfo[] FI = m_isracart.ARR_M_ISRACART[i].GetType().GetFields();
                                 foreach (FieldInfo NEXT_SYMBL in FI)
                                 {
-                                    string KEY_SYM = NEXT_SYMBL.Name;
 
                                     object[] ATTR_SMBL = NEXT_SYMBL.GetCustomAttributes(typeof(StructElementAttribute), false);
 

@@ -467,7 +467,6 @@ namespace FileReadWriterDAL
                                         for (int k = 0; k < FI_ARR.Length; k++)
                                         {
 
-                                            String FI_ARR_NM = FI_ARR[k].Name;
 
                                             ASS_FT = Serializer.GetFieldType(FI_ARR[k]);
 

@@ -288,7 +288,6 @@ namespace FileReadWriterDAL
                                 foreach (FieldInfo cfi in Classfields)
                                 {
                                     Type ctype = StructSerializer.Serializer.GetFieldType(cfi);
-                                    string cname = cfi.Name;
                                     object[] cattrs = cfi.GetCustomAttributes(typeof(StructSerializer.StructElementAttribute), false);
                                     if (cattrs != null && cattrs.Length > 0)
                                     {
@@ -306,8 +305,6 @@ namespace FileReadWriterDAL
                                                         FieldInfo[] fields = m_cal.floor_defs[i].shekel_floor[j].GetType().GetFields();
                                                         foreach (FieldInfo fi in fields)
                                                         {
-                                                            Type type1 = StructSerializer.Serializer.GetFieldType(fi);
-                                                            string name1 = fi.Name;
                                                             object[] attrs1 = fi.GetCustomAttributes(typeof(StructSerializer.StructElementAttribute), false);
                                                             if (attrs1 != null && attrs1.Length > 0)
                                                             {

@@ -279,7 +279,6 @@ namespace FileReadWriterDAL
                                 foreach (FieldInfo F_F in FL_FIELDS)
                                 {
                                     Type N_F_FIELD = Serializer.GetFieldType(F_F);
-                                    string L_Seg_Name = F_F.Name;
                                     object[] FL_AH = F_F.GetCustomAttributes(typeof(StructElementAttribute), false);
                                     if (FL_AH != null && FL_AH.Length > 0)
                                     {
@@ -296,8 +295,6 @@ namespace FileReadWriterDAL
                                                         FieldInfo[] SH_FLO_FIELDS = T_ONE.local_floorsTSO[i].shekel_floorTSO[s].GetType().GetFields();
                                                         foreach (FieldInfo S_F_F in SH_FLO_FIELDS)
                                                         {
-                                                            Type N_S_F_FIELD = Serializer.GetFieldType(S_F_F);
-                                                            string L_S_Seg_Name = S_F_F.Name;
                                                             object[] SH_FL_AH = S_F_F.GetCustomAttributes(typeof(StructElementAttribute), false);
                                                             if (SH_FL_AH != null && SH_FL_AH.Length > 0)
                                                             {

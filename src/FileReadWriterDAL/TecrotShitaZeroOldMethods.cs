@@ -117,8 +117,6 @@ namespace FileReadWriterDAL
                                 FieldInfo[] SBJ_FIELDS = T_ZERO.local_floors[i].GetType().GetFields();
                                 foreach (FieldInfo sfi in SBJ_FIELDS)
                                 {
-                                    Type SFT = Serializer.GetFieldType(sfi);
-                                    string SBJ_NAME = sfi.Name;
                                     object[] SBJ_ATRS = sfi.GetCustomAttributes(typeof(StructElementAttribute), false);
                                     if (SBJ_ATRS != null && SBJ_ATRS.Length > 0)
                                     {

@@ -365,7 +365,6 @@ namespace FileReadWriterDAL
                     }
                     else if (FIELD_TYPE.IsArray == true)
                     {
-                        Type FIELD_ELEMNT_TYPE = Serializer.GetFieldType(NEXT_FIELD);
                         object[] FIELD_VALUE = (object[])NEXT_FIELD.GetValue(T_TAYAR);
 
                         for (int i = 0; i < FIELD_VALUE.Length; i++)
@@ -374,7 +373,6 @@ namespace FileReadWriterDAL
                             foreach (FieldInfo A_NEXT_FIELD in A_F)
                             {
                                 Type A_FIELD_TYPE = Serializer.GetFieldType(A_NEXT_FIELD);
-                                string A_FIELD_NAME = A_NEXT_FIELD.Name;
                                 object[] AA_ARR = A_NEXT_FIELD.GetCustomAttributes(typeof(StructElementAttribute), false);
                                 if (AA_ARR != null && AA_ARR.Length > 0)
                                 {

@@ -549,7 +549,6 @@ namespace FileReadWriterDAL
                     }
                     else if (H.IsArray)
                     {
-                        Type H_H = Serializer.GetFieldType(NEXT_FIELD);
                         object[] arrays = (object[])NEXT_FIELD.GetValue(V);
 
 
@@ -563,7 +562,6 @@ namespace FileReadWriterDAL
                             {
                                 Type H1 = Serializer.GetFieldType(NEXT_FI);
 
-                                string F1 = NEXT_FI.Name;
 
 
                                 object[] Attr1 = NEXT_FI.GetCustomAttributes(typeof(StructSerializer.StructElementAttribute), false);

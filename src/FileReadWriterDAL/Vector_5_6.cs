@@ -453,7 +453,6 @@ namespace FileReadWriterDAL
                             }
                             else
                             {
-                                Type T = StructSerializer.Serializer.GetFieldType(NEXT_FIELD);
                                 object[] arr = (object[])NEXT_FIELD.GetValue(V);
                                 for (int i = 0; i < arr.Length; i++)
                                 {
@@ -462,7 +461,6 @@ namespace FileReadWriterDAL
                                     foreach (var field in fields)
                                     {
                                         Type tempType = StructSerializer.Serializer.GetFieldType(field);
-                                        string tempName = field.Name;
                                         object[] tmpAttr = field.GetCustomAttributes(typeof(StructSerializer.StructElementAttribute), false);
                                         if (tmpAttr != null && tmpAttr.Length > 0)
                                         {
