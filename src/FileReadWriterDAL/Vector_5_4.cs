@@ -235,7 +235,7 @@ namespace FileReadWriterDAL
 					{
 						if ((FIELD_TYPE == typeof(string[])) || (FIELD_TYPE == typeof(int[])))
 						{
-							object[] FIELD_VALUES = (Object[])NEXT_FIELD.GetValue(V);
+							object[] FIELD_VALUES = ((Array)NEXT_FIELD.GetValue(V)).Cast<object>().ToArray();
 							for (int LOOP_COUNTER = 0; LOOP_COUNTER < FIELD_VALUES.Length; LOOP_COUNTER++)
 							{
 								S_B.Append(Helper.GetFormatData(FIELD_VALUES[LOOP_COUNTER].ToString(), SEA.Size, false, true));
