@@ -98,6 +98,7 @@ namespace FileReadWriterDAL
                 }
                 catch (Exception ex)
                 {
+                    Err = ex.Message;
                     Helper.WriteLog(ex.Message);
                 }
 

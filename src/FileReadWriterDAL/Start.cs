@@ -214,8 +214,8 @@ namespace FileReadWriterDAL
             Err = "";
             try
             {
-                xmlText = System.Text.RegularExpressions.Regex.Replace(xmlText, "True", "true", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-                xmlText = System.Text.RegularExpressions.Regex.Replace(xmlText, "False", "false", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                xmlText = System.Text.RegularExpressions.Regex.Replace(xmlText, ">True<", ">true<", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                xmlText = System.Text.RegularExpressions.Regex.Replace(xmlText, ">False<", ">false<", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 xmlText = System.Text.RegularExpressions.Regex.Replace(xmlText, ">tcpip</", ">Tcpip</", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 xmlText = System.Text.RegularExpressions.Regex.Replace(xmlText, ">https</", ">Https</", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 xmlText = System.Text.RegularExpressions.Regex.Replace(xmlText, ">block", ">Block", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
