@@ -55,7 +55,7 @@ namespace FileReadWriterDAL
         //Write data from a generic type to a given type in a given file
         public bool WriteToGenericObject<T>(T O, Type T_Type, string FILE_PATH, string DT_PREF = "N")
         {
-            if (O == null && !string.IsNullOrWhiteSpace(FILE_PATH))
+            if (O == null || string.IsNullOrWhiteSpace(FILE_PATH))
                 return false;
 
             try
@@ -144,7 +144,7 @@ namespace FileReadWriterDAL
                              FIELDS = FIELDS.OrderBy(F => F.MetadataToken).ToArray();
                         foreach (FieldInfo NEXT_NEW_FIELD in FIELDS)
                         {
-                            GetWriteGenericData(oVal, NEXT_NEW_FIELD, ref S_B);
+                            GetWriteGenericData(oVal, NEXT_NEW_FIELD, ref S_B, DT_PREF);
                         }
                     }
                     else if (fT.IsArray) //is Array
@@ -173,7 +173,7 @@ namespace FileReadWriterDAL
                                      FIELDS = FIELDS.OrderBy(F => F.MetadataToken).ToArray();
                                 foreach (FieldInfo NEXT_NEW_FIELD in FIELDS)
                                 {
-                                    GetWriteGenericData(oArr[i], NEXT_NEW_FIELD, ref S_B);
+                                    GetWriteGenericData(oArr[i], NEXT_NEW_FIELD, ref S_B, DT_PREF);
                                 }
                             }
                         }
@@ -182,7 +182,7 @@ namespace FileReadWriterDAL
             }
         }
 
-        private void GetWriteGenericData(object V, FieldInfo NEXT_FIELD, ref StringBuilder S_B)
+        private void GetWriteGenericData(object V, FieldInfo NEXT_FIELD, ref StringBuilder S_B, string DT_PREF = "N")
         {
             Type fT = Serializer.GetFieldType(NEXT_FIELD); // field type...
             object[] attrs = NEXT_FIELD.GetCustomAttributes(typeof(StructElementAttribute), false);
@@ -201,7 +201,7 @@ namespace FileReadWriterDAL
                     }
                     else if (fT == typeof(DateTime))
                     {
-                        S_B.Append(Helper.GetFormatData(Helper.GetStringFromShortDate(Convert.ToDateTime(NEXT_FIELD.GetValue(V)), "N"), ca.Size,false, false));
+                        S_B.Append(Helper.GetFormatData(Helper.GetStringFromShortDate(Convert.ToDateTime(NEXT_FIELD.GetValue(V)), DT_PREF), ca.Size,false, false));
                     }
                     else if (fT.IsClass && !fT.IsArray) // may be is class...
                     {
@@ -210,7 +210,7 @@ namespace FileReadWriterDAL
                              FIELDS = FIELDS.OrderBy(F => F.MetadataToken).ToArray();
                         foreach (FieldInfo NEXT_NEW_FIELD in FIELDS)
                         {
-                            GetWriteGenericData(oVal, NEXT_NEW_FIELD, ref S_B);
+                            GetWriteGenericData(oVal, NEXT_NEW_FIELD, ref S_B, DT_PREF);
                         }
                     }
                     else if (fT.IsArray) //is Array
@@ -235,7 +235,7 @@ namespace FileReadWriterDAL
                                      FIELDS = FIELDS.OrderBy(F => F.MetadataToken).ToArray();
                                 foreach (FieldInfo NEXT_NEW_FIELD in FIELDS)
                                 {
-                                    GetWriteGenericData(oArr[i], NEXT_NEW_FIELD, ref S_B);
+                                    GetWriteGenericData(oArr[i], NEXT_NEW_FIELD, ref S_B, DT_PREF);
                                 }
                             }
                         }
